@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Tilt steering: Calibrate takes the device's current tilt as neutral.
+/// </summary>
+public class CalibrationManager : MonoBehaviour
+{
+    private static Vector3 neutral;
+
+    public static void Calibrate()
+    {
+        neutral = Input.acceleration;
+    }
+
+    /// <summary>
+    /// The device tilt measured from the calibrated neutral.
+    /// </summary>
+    public static Vector3 FixedAcceleration()
+    {
+        return Input.acceleration - neutral;
+    }
+}

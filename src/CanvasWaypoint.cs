@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the guide rings under the terrain.
+/// </summary>
+public class CanvasWaypoint : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FlapManager : MonoBehaviour
+{
+    public AudioSource flapSound;
+    public AudioSource dingSound;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// The autopilot button of the HUD.
+/// </summary>
+public class HUDAutoPilot : MonoBehaviour
+{
+    public static bool autoPilotOn;
+
+    public void toggleAutoPilot()
+    {
+        autoPilotOn = !autoPilotOn;
+        HUDThrottle throttle = FindObjectOfType<HUDThrottle>();
+        if (throttle != null)
+        {
+            throttle.isAutoPilot = autoPilotOn;
+        }
+    }
+}

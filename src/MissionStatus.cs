@@ -1,0 +1,6 @@
+public enum MissionStatus
+{
+    Locked,
+    Unlocked,
+    Done
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TGPlaneSoundControl : MonoBehaviour
+{
+    public AudioSource SeatBelt;
+}
