@@ -179,25 +179,34 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static readonly string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-        static readonly float[] shadowDistances = { 15, 20, 40, 70, 150, 150 };
-        static readonly int[] antiAliasings = { 0, 0, 0, 2, 4, 8 };
+
+        class Level
+        {
+            public float shadowDistance;
+            public int antiAliasing, masterTextureLimit;
+            public AnisotropicFiltering anisotropicFiltering;
+        }
+
+        // One settings set a level, plus one for a level past the names; the setters below change
+        // the current level's set, as the engine does.
+        static readonly Level[] levels = Enumerable.Range(0, names.Length + 1).Select(i => new Level
+        {
+            shadowDistance = new float[] { 15, 20, 40, 70, 150, 150, 150 }[i],
+            antiAliasing = new[] { 0, 0, 0, 2, 4, 8, 8 }[i],
+            masterTextureLimit = i < 2 ? 1 : 0,
+            anisotropicFiltering = i < 2 ? AnisotropicFiltering.Disable : i < 5 ? AnisotropicFiltering.Enable : AnisotropicFiltering.ForceEnable
+        }).ToArray();
         static int level = names.Length - 1;
-        public static float shadowDistance { get; set; } = 150;
-        public static int masterTextureLimit { get; set; }
-        public static int antiAliasing { get; set; } = 8;
-        public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.ForceEnable;
+        static Level Current => levels[level >= 0 && level < names.Length ? level : names.Length];
+
+        public static float shadowDistance { get => Current.shadowDistance; set => Current.shadowDistance = value; }
+        public static int masterTextureLimit { get => Current.masterTextureLimit; set => Current.masterTextureLimit = value; }
+        public static int antiAliasing { get => Current.antiAliasing; set => Current.antiAliasing = value; }
+        public static AnisotropicFiltering anisotropicFiltering { get => Current.anisotropicFiltering; set => Current.anisotropicFiltering = value; }
 
         public static int GetQualityLevel() => level;
         /// <summary>A level past the names is kept as it is: the host uses it for "never set".</summary>
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
-        {
-            level = index;
-            if (index < 0 || index >= names.Length) return;
-            shadowDistance = shadowDistances[index];
-            antiAliasing = antiAliasings[index];
-            masterTextureLimit = index < 2 ? 1 : 0;
-            anisotropicFiltering = index < 2 ? AnisotropicFiltering.Disable : AnisotropicFiltering.Enable;
-        }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
     }
 
     public class Logger

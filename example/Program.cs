@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Boots the game in the engine stand-in as a phone would: the splash picks a quality level, then
+/// the Loading scene brings up the menu.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Register();
+        Host.SceneLoaded += name => Console.WriteLine("-- scene loaded: " + name);
+        Application.platform = RuntimePlatform.Android;
+        QualitySettings.SetQualityLevel(6);
+        SystemInfo.graphicsShaderLevel = 25;
+        SystemInfo.processorCount = 4;
+        SystemInfo.systemMemorySize = 3072;
+        SystemInfo.graphicsMemorySize = 512;
+        Screen.width = 1280;
+        Screen.height = 720;
+
+        SceneManager.LoadScene("Splash");
+        Host.RunFrames(1);
+        int level = QualitySettings.GetQualityLevel();
+        Console.WriteLine("Quality: " + level + " (" + QualitySettings.names[level] + "), anti-aliasing " + QualitySettings.antiAliasing);
+        Host.RunSeconds(1f);
+    }
+}
