@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// Boots the game in the engine stand-in as a phone would: the splash picks a quality level, then
 /// the Loading scene brings up the menu.
 /// </summary>
-public static class Program
+public static partial class Program
 {
     public static void Main()
     {
@@ -26,5 +26,20 @@ public static class Program
         int level = QualitySettings.GetQualityLevel();
         Console.WriteLine("Quality: " + level + " (" + QualitySettings.names[level] + "), anti-aliasing " + QualitySettings.antiAliasing);
         Host.RunSeconds(1f);
+
+        // What each part of the game shows, in the order a player meets it (Program*.cs).
+        ShowMenu();
+        ShowAircraft();
+        ShowFreeFlight();
+        ShowFlight();
+        ShowCockpit();
+        ShowEffects();
     }
+
+    static partial void ShowMenu();
+    static partial void ShowAircraft();
+    static partial void ShowFreeFlight();
+    static partial void ShowFlight();
+    static partial void ShowCockpit();
+    static partial void ShowEffects();
 }

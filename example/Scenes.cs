@@ -13,6 +13,7 @@ public static partial class Scenes
         Host.RegisterScene("Splash", BuildSplash);
         Host.RegisterScene("Loading", BuildLoading);
         Host.RegisterScene("MenuScene", BuildMenu);
+        Host.RegisterScene("GameScene", BuildGame);
     }
 
     /// <summary>
@@ -51,10 +52,25 @@ public static partial class Scenes
         Make("Loading", null, typeof(LoadingScene)).SetActive(true);
     }
 
+    // Each part of a scene is built in its own file (Scenes*.cs); an unbuilt part is skipped.
     static partial void BuildMenuScene();
+    static partial void BuildMenuCameraRig();
+    static partial void BuildMenuFreeFlight();
+    static partial void BuildGameScene();
+    static partial void BuildGameEffects();
+    static partial void BuildGameHud();
 
     static void BuildMenu()
     {
         BuildMenuScene();
+        BuildMenuCameraRig();
+        BuildMenuFreeFlight();
+    }
+
+    static void BuildGame()
+    {
+        BuildGameScene();
+        BuildGameEffects();
+        BuildGameHud();
     }
 }
