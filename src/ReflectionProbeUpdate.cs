@@ -51,7 +51,7 @@ public class ReflectionProbeUpdate : MonoBehaviour
     public void StopProcessing()
     {
         CancelInvoke("UpdateCubemap");
-        CancelInvoke("UpdateCityLights");
+        shouldUpdateCityLights = false;
     }
 
     void LateUpdate()

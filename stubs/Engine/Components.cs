@@ -12,7 +12,12 @@ namespace UnityEngine
         public bool orthographic;
         public static Camera main => (Camera)Host.Find(typeof(Camera)).Cast<Camera>()
             .FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
-        public bool RenderToCubemap(Cubemap cubemap) => cubemap != null;
+        public bool RenderToCubemap(Cubemap cubemap)
+        {
+            if (cubemap == null) return false;
+            cubemap.updateCount++;
+            return true;
+        }
     }
 
     public class Light : Behaviour

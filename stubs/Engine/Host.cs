@@ -1,7 +1,7 @@
 // Stand-in for the game engine's player loop (UnityEngine). The host program (example/, tests/)
 // registers a builder per scene, loads a scene and runs frames; each frame runs Start, FixedUpdate,
-// Update and LateUpdate on the scene's scripts, then due invokes and coroutines, then the
-// destroys of that frame and a pending scene load.
+// Update and LateUpdate on the scene's scripts (in edit mode only on those marked ExecuteInEditMode),
+// then due invokes and coroutines, then the destroys of that frame and a pending scene load.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,7 +64,8 @@ namespace UnityEngine
             inFrame = true;
             Time.Advance(deltaTime);
             MonoBehaviour[] scripts = sceneObjects.Where(g => !g.destroyed)
-                .SelectMany(g => g.Live.OfType<MonoBehaviour>()).ToArray();
+                .SelectMany(g => g.Live.OfType<MonoBehaviour>())
+                .Where(mb => Application.isPlaying || mb.GetType().IsDefined(typeof(ExecuteInEditMode), true)).ToArray();
             foreach (MonoBehaviour mb in scripts)
             {
                 if (mb.awoken && !mb.started && !mb.destroyed && mb.isActiveAndEnabled)

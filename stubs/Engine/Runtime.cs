@@ -38,7 +38,11 @@ namespace UnityEngine
     {
         public string text { get; internal set; }
     }
-    public class Texture : Object { }
+    public class Texture : Object
+    {
+        /// <summary>Goes up each time the texture is updated, as by a render into it.</summary>
+        public uint updateCount { get; internal set; }
+    }
     public class Texture2D : Texture { }
     public class Cubemap : Texture { }
     public class Sprite : Object { }
