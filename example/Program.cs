@@ -34,6 +34,7 @@ public static partial class Program
         ShowFlight();
         ShowCockpit();
         ShowEffects();
+        ShowPause();
     }
 
     static partial void ShowMenu();
@@ -42,4 +43,5 @@ public static partial class Program
     static partial void ShowFlight();
     static partial void ShowCockpit();
     static partial void ShowEffects();
+    static partial void ShowPause();
 }
