@@ -6,10 +6,12 @@
 //     ChildName !inactive
 //       :OtherComponent target=@ChildName other=@ChildName/Grandchild sprite=res:Path/In/Resources
 //
-// Two spaces of indent a level; a line starting with ':' adds a component to the object above it.
-// Values: numbers, true/false, enum names, "x,y[,z[,w]]" for vectors and colours, @path for an
-// object of the prefab (@ alone is the root; a component field takes that object's component),
-// res:path for another resource, and ';' between the items of an array or list.
+// Two spaces of indent a level; a line starting with ':' adds a component to the object above it
+// (':Transform' sets the pose of that object's own transform).
+// Values: numbers (layer masks too), true/false, enum names, "x,y[,z[,w]]" for vectors and colours,
+// @path for an object of the prefab (@ alone is the root, @./path starts at the component's own
+// object; a component field takes that object's component), res:path for another resource, and
+// ';' between the items of an array or list.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +44,7 @@ namespace UnityEngine
                         GameObject owner = stack[depth - 1];
                         string typeName = text.Substring(1).Split(' ')[0];
                         Type type = FindType(typeName) ?? throw new Exception(assetName + ": no component type " + typeName);
-                        Component c = owner.AddComponent(type);
+                        Component c = type == typeof(Transform) ? owner.transform : owner.AddComponent(type);
                         foreach (Match m in Regex.Matches(text.Substring(typeName.Length + 1), "(\\w+)=(\"([^\"]*)\"|\\S+)"))
                             fields.Add((c, m.Groups[1].Value, m.Groups[3].Success ? m.Groups[3].Value : m.Groups[2].Value));
                         continue;
@@ -71,6 +73,7 @@ namespace UnityEngine
 
         static void Set(Component c, string member, string raw, GameObject root)
         {
+            if (raw.StartsWith("@./")) { root = c.gameObject; raw = "@" + raw.Substring(3); }
             for (Type t = c.GetType(); t != null; t = t.BaseType)
             {
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -107,6 +110,7 @@ namespace UnityEngine
             if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
             if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
             if (type == typeof(Quaternion)) return Quaternion.Euler(n[0], n[1], n[2]);
+            if (type == typeof(LayerMask)) return (LayerMask)(int)n[0];
             if (raw.StartsWith("res:")) return Resources.Load(raw.Substring(4), type);
             if (raw.StartsWith("@"))
             {
