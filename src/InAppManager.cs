@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -21,6 +22,34 @@ public class InAppManager : MonoBehaviour
     public static string[] planesCargo = { "b737" };
     public static string[] planesPrivate = { "learjet" };
     public static string[] Cities = { "harbor" };
+
+    void Start()
+    {
+        // The store answers with its prices once it is ready, at the end of the first frame.
+        Invoke("PricesReceived", 0f);
+    }
+
+    /// <summary>
+    /// Hands the store's price texts to the buttons registered for its products.
+    /// </summary>
+    private void PricesReceived()
+    {
+        MenuController menuController = FindObjectOfType<MenuController>();
+        foreach (KeyValuePair<string, MenuButtonAirplane> pair in menuController.airplanesButtonsBundles)
+        {
+            if (Store.Find(pair.Key) != null)
+            {
+                pair.Value.SetPriceText(Store.Find(pair.Key).priceText);
+            }
+        }
+        foreach (KeyValuePair<string, MenuButtonCity> pair in menuController.citiesButtonsBundles)
+        {
+            if (Store.Find(pair.Key) != null)
+            {
+                pair.Value.SetPriceText(Store.Find(pair.Key).priceText);
+            }
+        }
+    }
 
     public static string GetProductBundleId(string itemName)
     {

@@ -36,6 +36,29 @@ public class MenuController : MonoBehaviour
     public InAppManager inapps;
     public WeekPromotion weeklyPromotion;
 
+    private const int leftOffsetPixels = 20;
+    private MenuContainerAirplaneGroups airplaneGroups;
+
+    void Start()
+    {
+        foreach (Sprite sprite in airplaneGroupsTextures)
+        {
+            airplaneGroupsTexturesDictionary[sprite.name] = sprite;
+        }
+        foreach (Sprite sprite in airplaneTextures)
+        {
+            airplaneTexturesDictionary[sprite.name] = sprite;
+        }
+
+        // The list is static, so it is read again each time the menu opens.
+        citiesDefinitions.Clear();
+        ObjectDefinition.LoadXmlIntoList<DefinitionCity>(Resources.Load<TextAsset>("Menu/Data/Cities/Cities").text, citiesDefinitions);
+
+        airplaneGroups = FindObjectOfType<MenuContainerAirplaneGroups>();
+        airplaneGroups.LoadAirplaneGroups(leftOffsetPixels, canvasX);
+        FindObjectOfType<MenuContainerCities>().LoadCities(leftOffsetPixels);
+    }
+
     /// <summary>
     /// Whether the player owns every product.
     /// </summary>
@@ -47,6 +70,6 @@ public class MenuController : MonoBehaviour
 
     public string GetSelectedAirplaneName()
     {
-        return string.Empty;
+        return airplaneGroups.GetSelectedAirplaneName();
     }
 }

@@ -20,6 +20,8 @@ public static class Store
         new Product { id = Prefix + "learjet", priceText = "₩4,400", price = 4400m },
         new Product { id = Prefix + "b737", priceText = "₩5,500", price = 5500m },
         new Product { id = Prefix + "harbor", priceText = "₩3,300", price = 3300m },
+        new Product { id = Prefix + "learjet_promotion", priceText = "₩2,200", price = 2200m },
+        new Product { id = Prefix + "b737_promotion", priceText = "₩2,750", price = 2750m },
         new Product { id = Prefix + "pack_commercial", priceText = "₩4,400", price = 4400m },
         new Product { id = Prefix + "pack_private", priceText = "₩3,300", price = 3300m },
         new Product { id = Prefix + "pack_cargo", priceText = "₩4,400", price = 4400m },
