@@ -56,10 +56,10 @@ public static partial class Program
     static void PrintAirplanes(MenuController menu)
     {
         Console.WriteLine("  airplanes: " + string.Join(", ", Object.FindObjectsOfType<MenuButtonAirplane>().Select(a => a.airplaneName + " "
-            + (MenuController.airplaneDefinitions[a.airplaneName].owned ? "owned" : MenuController.airplaneDefinitions[a.airplaneName].price))));
+            + (a.transform.Find("ImageAirplanePriceBackground").GetComponent<Image>().sprite == menu.lowerOwnedImage ? "owned" : menu.inapps.GetItemPrice(a.airplaneName)))));
         ButtonPlay play = Object.FindObjectOfType<ButtonPlay>();
         Console.WriteLine("  selected: " + menu.GetSelectedAirplaneName() + "; play button: "
-            + play.GetComponent<Image>().sprite.name + " " + play.GetComponentInChildren<UIBitmapFont>().text);
+            + (play.GetComponent<Image>().sprite == play.playImage ? "play" : "buy " + play.GetComponentInChildren<UIBitmapFont>().text));
     }
 
     static string Label(MenuButtonMission mission, string child) => mission.transform.Find(child).GetComponent<Image>().sprite.name;
