@@ -72,7 +72,7 @@ public class MenuTests
         Assert.Equal("", PlayText);
 
         Airplane("learjet").OnClick();
-        Assert.Equal("₩4,400", PlayText);
+        Assert.Equal("₩4,400.00", PlayText);
         Assert.Equal(Play.buyImage, Play.GetComponent<Image>().sprite);
 
         PlayerPrefsHelper.SetMissionStatus("c172", "m_01_riverton", MissionStatus.Done);
@@ -98,11 +98,11 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData(null, "", "BuyLower", "BuyLower", "₩4,400", false)]
+    [InlineData(null, "", "BuyLower", "BuyLower", "₩4,400.00", false)]
     [InlineData("learjet", "", "OwnedLower", "Play", "", false)]
     [InlineData(null, "learjet_promotion", "OwnedLower", "BuyLower", "", false)]
     [InlineData("learjet_promotion", "learjet_promotion", "OwnedLower", "Play", "", false)]
-    [InlineData("all_products", "", "BuyLower", "BuyLower", "₩4,400", true)]
+    [InlineData("all_products", "", "BuyLower", "BuyLower", "₩4,400.00", true)]
     public void AircraftShowsOwnedPriceOrPromotion(string owned, string promotion, string priceImage, string playImage, string playText, bool fullGame)
     {
         MenuController menu = OpenMenu("general", "learjet", () =>
@@ -128,7 +128,7 @@ public class MenuTests
         MenuContainerCities cities = Object.FindObjectOfType<MenuContainerCities>();
         City("harbor").OnClick();
         Assert.Equal(-1, cities.selectedCity);
-        Assert.Equal("₩3,300", City("harbor").GetComponentInChildren<UIBitmapFont>().text);
+        Assert.Equal("₩3,300.00", City("harbor").GetComponentInChildren<UIBitmapFont>().text);
         Assert.Equal(menu.upperBuyImage, Child(City("harbor"), "ImagePriceBackground").sprite);
         Assert.False(MenuController.citiesDefinitions[1].owned);
 

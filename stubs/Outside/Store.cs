@@ -15,19 +15,20 @@ public static class Store
 
     const string Prefix = "com.game.flight.";
 
+    // Price texts carry two decimals: the store offers read the currency's separators from them.
     static readonly Product[] catalogue =
     {
-        new Product { id = Prefix + "learjet", priceText = "₩4,400", price = 4400m },
-        new Product { id = Prefix + "b737", priceText = "₩5,500", price = 5500m },
-        new Product { id = Prefix + "harbor", priceText = "₩3,300", price = 3300m },
-        new Product { id = Prefix + "learjet_promotion", priceText = "₩2,200", price = 2200m },
-        new Product { id = Prefix + "b737_promotion", priceText = "₩2,750", price = 2750m },
-        new Product { id = Prefix + "pack_commercial", priceText = "₩4,400", price = 4400m },
-        new Product { id = Prefix + "pack_private", priceText = "₩3,300", price = 3300m },
-        new Product { id = Prefix + "pack_cargo", priceText = "₩4,400", price = 4400m },
-        new Product { id = Prefix + "pack_cities", priceText = "₩2,200", price = 2200m },
-        new Product { id = Prefix + "premium_subscribe", priceText = "₩1,100", price = 1100m },
-        new Product { id = Prefix + "all_products", priceText = "₩9,900", price = 9900m },
+        new Product { id = Prefix + "learjet", priceText = "₩4,400.00", price = 4400m },
+        new Product { id = Prefix + "b737", priceText = "₩5,500.00", price = 5500m },
+        new Product { id = Prefix + "harbor", priceText = "₩3,300.00", price = 3300m },
+        new Product { id = Prefix + "learjet_promotion", priceText = "₩2,200.00", price = 2200m },
+        new Product { id = Prefix + "b737_promotion", priceText = "₩2,750.00", price = 2750m },
+        new Product { id = Prefix + "pack_commercial", priceText = "₩4,400.00", price = 4400m },
+        new Product { id = Prefix + "pack_private", priceText = "₩3,300.00", price = 3300m },
+        new Product { id = Prefix + "pack_cargo", priceText = "₩4,400.00", price = 4400m },
+        new Product { id = Prefix + "pack_cities", priceText = "₩2,200.00", price = 2200m },
+        new Product { id = Prefix + "premium_subscribe", priceText = "₩1,100.00", price = 1100m },
+        new Product { id = Prefix + "all_products", priceText = "₩9,900.00", price = 9900m },
     };
 
     static readonly HashSet<string> owned = new HashSet<string>();
