@@ -26,11 +26,14 @@ public static partial class Scenes
         part.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = "Terrain" };
         part.SetActive(true);
 
-        // Runways of every mission of the city, one airport apart from the next.
+        // The city's runways that its missions use, one airport apart from the next.
         var missions = new List<DefinitionMission>();
         ObjectDefinition.LoadXmlIntoList(Resources.Load<TextAsset>("Menu/Data/Missions/" + TGGameManager.currentAirplane.name.ToLower() + "_" + city + "_missions").text, missions);
+        var cityAirports = new List<DefinitionAirport>();
+        ObjectDefinition.LoadXmlIntoList(Resources.Load<TextAsset>("Menu/Data/Cities/" + city + "_airports").text, cityAirports);
         var airports = new Dictionary<string, Transform>();
-        foreach (string runway in missions.SelectMany(m => new[] { m.originRunway, m.destRunway }).Distinct())
+        foreach (string runway in missions.SelectMany(m => new[] { m.originRunway, m.destRunway }).Distinct()
+            .Where(r => cityAirports.Any(a => a.name == r.Split(' ')[0])))
         {
             string airport = runway.Split(' ')[0];
             if (!airports.ContainsKey(airport))
