@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public static partial class Program
+{
+    /// <summary>
+    /// The menu's aircraft preview and its camera show, for the last aircraft and then another
+    /// one. Play has already left for the flight, so the menu is opened again and the flight
+    /// loaded back afterwards.
+    /// </summary>
+    static partial void ShowAircraft()
+    {
+        string scene = Host.ActiveScene;
+        SceneManager.LoadScene("MenuScene");
+        Host.RunSeconds(1f);
+        PrintPreview();
+        for (int i = 0; i < 5; i++)
+        {
+            Host.RunSeconds(2f);
+            PrintCamera();
+        }
+
+        Object.FindObjectsOfType<MenuButtonAirplane>().First(a => a.airplaneName == "learjet").OnClick();
+        Host.RunSeconds(1f);
+        Console.WriteLine("Click learjet:");
+        PrintPreview();
+
+        if (scene == "GameScene")
+        {
+            LoadingScene.SceneToLoad = scene;
+            SceneManager.LoadScene("Loading");
+            Host.RunFrames(3);
+        }
+    }
+
+    static void PrintPreview()
+    {
+        AircraftInfo info = Object.FindObjectOfType<AircraftInfo>();
+        TGLightManager lights = info.GetComponent<TGLightManager>();
+        Console.WriteLine("Preview: " + info.name + " at " + info.transform.position + ", scale " + info.transform.localScale.x.ToString("0.00")
+            + ", gear " + (info.GetComponent<GearManager>().gearDown ? "down" : "up")
+            + ", shadow " + (Object.FindObjectOfType<ShadowManager>() ? "on" : "off")
+            + ", cabin " + (lights.cabine.activeSelf ? "full" : "low")
+            + ", lights on " + info.GetComponentsInChildren<LightBlinking>().Length
+            + ", turbines at " + string.Join("/", info.GetComponentsInChildren<TurbineManager>().Select(t => t.percentPower.ToString("P0")))
+            + ", flight cameras " + (GameObject.Find("CAMERAS") ? "on" : "off"));
+        PrintCamera();
+    }
+
+    static void PrintCamera()
+    {
+        CameraAnimation shot = Object.FindObjectOfType<CameraAnimationController>().cameraAnimations.First(a => a.enabled);
+        Console.WriteLine("  " + Time.time.ToString("0.0") + " s: " + shot.GetType().Name + ", camera at " + Camera.main.transform.position
+            + " field of view " + Camera.main.fieldOfView);
+    }
+}
