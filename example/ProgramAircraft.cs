@@ -8,13 +8,13 @@ public static partial class Program
 {
     /// <summary>
     /// The menu's aircraft preview and its camera show, for the last aircraft and then another
-    /// one. Play has already left for the flight, so the menu is opened again and the flight
-    /// loaded back afterwards.
+    /// one. A flight left for it is loaded again afterwards.
     /// </summary>
     static partial void ShowAircraft()
     {
         string scene = Host.ActiveScene;
-        SceneManager.LoadScene("MenuScene");
+        LoadingScene.SceneToLoad = "MenuScene";
+        SceneManager.LoadScene("Loading");
         Host.RunSeconds(1f);
         PrintPreview();
         for (int i = 0; i < 5; i++)

@@ -33,6 +33,7 @@ public class AircraftTests
         creator.addToCockpitPainel(Part("cabine_low/CSA_COMPASS_MINI"));
         creator.addToRotatingWheels(Part("Wheel"));
         creator.addToGlass(Part("Glass"));
+        creator.addToCromo(Part("Exhaust"));
         return creator;
     }
 
@@ -67,7 +68,7 @@ public class AircraftTests
 
         Assert.True(model.Find("cabine_low").gameObject.activeSelf);
         string Material(string part) => model.Find(part).GetComponent<MeshRenderer>().sharedMaterial.name;
-        Assert.Equal("WheelPilot WheelMaterial Glass (Instance)", Material("cabine_low/Yoke") + " " + Material("Wheel") + " " + Material("Glass"));
+        Assert.Equal("WheelPilot WheelMaterial Glass (Instance) Cromo", string.Join(" ", new[] { "cabine_low/Yoke", "Wheel", "Glass", "Exhaust" }.Select(Material)));
         Transform shadow = creator.transform.Find("AircraftShadow(Clone)");
         Assert.Equal(6f, shadow.GetComponentInChildren<Camera>().orthographicSize);
         Assert.Equal(10f, shadow.GetComponentInChildren<ShadowManager>().transform.localScale.x);
