@@ -31,6 +31,7 @@ public static partial class Program
         ShowMenu();
         ShowAircraft();
         ShowFreeFlight();
+        Play();
         ShowFlight();
         ShowCockpit();
         ShowEffects();

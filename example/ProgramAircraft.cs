@@ -1,20 +1,16 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 public static partial class Program
 {
     /// <summary>
-    /// The menu's aircraft preview and its camera show, for the last aircraft and then another
-    /// one. A flight left for it is loaded again afterwards.
+    /// The menu's aircraft preview and its camera show, for the selected aircraft, then for another
+    /// one, then the selected one again.
     /// </summary>
     static partial void ShowAircraft()
     {
-        string scene = Host.ActiveScene;
-        LoadingScene.SceneToLoad = "MenuScene";
-        SceneManager.LoadScene("Loading");
         Host.RunSeconds(1f);
         PrintPreview();
         for (int i = 0; i < 5; i++)
@@ -28,12 +24,8 @@ public static partial class Program
         Console.WriteLine("Click learjet:");
         PrintPreview();
 
-        if (scene == "GameScene")
-        {
-            LoadingScene.SceneToLoad = scene;
-            SceneManager.LoadScene("Loading");
-            Host.RunFrames(3);
-        }
+        Object.FindObjectsOfType<MenuButtonAirplane>().First(a => a.airplaneName == "c172").OnClick();
+        Host.RunSeconds(1f);
     }
 
     static void PrintPreview()

@@ -22,6 +22,9 @@ public static partial class Program
         int levers = throttle.barLever1.Concat(throttle.barLever2).Concat(throttle.barLever4).Count(b => b.enabled);
         Console.WriteLine("Cockpit: " + levers + " throttle lever for " + engines.turbines.Length + " engine, range "
             + throttle.slider.minValue + " to " + throttle.slider.maxValue + ", throttle tutorial " + (throttle.newPhantom ? "on" : "off"));
+        Console.WriteLine("  instruments: " + string.Join(", ", Object.FindObjectOfType<HUDInstrumentsAirplane>().transform.Cast<Transform>()
+            .Select(i => i.name.Replace("(Clone)", "") + " at y " + i.localPosition.y))
+            + "; lights: " + string.Join(", ", TGGameManager.airplane.GetComponentsInChildren<LightBlinking>().Select(l => l.name)));
         foreach (float value in new[] { 0.8f, -0.3f, -0.05f, 0.6f })
         {
             throttle.SetThrottle(value);

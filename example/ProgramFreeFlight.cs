@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -9,18 +8,10 @@ public static partial class Program
 {
     /// <summary>
     /// The free flight cities, the paid one clicked (refused), the free one clicked (its runways)
-    /// and a runway picked; then the store offers. A flight left for it is taken up again by Play.
+    /// and a runway picked; then the store offers.
     /// </summary>
     static partial void ShowFreeFlight()
     {
-        string scene = Host.ActiveScene;
-        if (scene != "MenuScene")
-        {
-            LoadingScene.SceneToLoad = "MenuScene";
-            SceneManager.LoadScene("Loading");
-            Host.RunSeconds(1f);
-        }
-
         MenuContainerFreeFlight freeFlight = Object.FindObjectOfType<MenuContainerFreeFlight>();
         Console.WriteLine("Free flight: cities " + string.Join(", ", freeFlight.freeFlightCitiesDictionary.Values.Select(c => c.cityDefinition.name + " "
             + (c.transform.Find("ImageOwnedBackground").gameObject.activeSelf ? "owned" : c.GetComponentInChildren<Text>().text))));
@@ -48,16 +39,6 @@ public static partial class Program
         PrintOffer("private", offers.PrivatePackText, offers.PercentTextPrivate);
         PrintOffer("cities", offers.AllCityesPackText, offers.PercentTextCityes);
         PrintOffer("subscription", offers.SubscribeText, offers.PercentSubscribe);
-
-        if (scene == "GameScene")
-        {
-            Object.FindObjectsOfType<MenuButtonAirplane>().First(a => a.airplaneName == "c172").OnClick();
-            Object.FindObjectsOfType<MenuButtonCity>().First(c => c.name == "City_riverton").OnClick();
-            Object.FindObjectsOfType<MenuButtonMission>()[0].OnClick();
-            Console.WriteLine("Click c172, riverton, " + Object.FindObjectOfType<ButtonPlay>().selectedMission.name + ", Play:");
-            Object.FindObjectOfType<ButtonPlay>().OnClick();
-            Host.RunFrames(3);
-        }
     }
 
     static void PrintOffer(string pack, Text[] prices, Text percent)

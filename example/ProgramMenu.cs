@@ -7,8 +7,8 @@ using Object = UnityEngine.Object;
 public static partial class Program
 {
     /// <summary>
-    /// The menu as it opens, then a player's clicks: another group, an aircraft, the paid city,
-    /// the free city, the first mission and Play.
+    /// The menu as it opens, then a player's clicks: another group, an aircraft, the paid city and
+    /// the free city.
     /// </summary>
     static partial void ShowMenu()
     {
@@ -46,8 +46,16 @@ public static partial class Program
                 + Text(mission, "TextAirportName") + " (" + Text(mission, "TextICAOs") + ")");
         }
 
-        missions[0].OnClick();
-        Console.WriteLine("Click " + missions[0].missionName + ": selected " + Object.FindObjectOfType<ButtonPlay>().selectedMission.name);
+    }
+
+    /// <summary>
+    /// The first mission of the selected city, then Play.
+    /// </summary>
+    static void Play()
+    {
+        MenuButtonMission mission = Object.FindObjectsOfType<MenuButtonMission>()[0];
+        mission.OnClick();
+        Console.WriteLine("Click " + mission.missionName + ": selected " + Object.FindObjectOfType<ButtonPlay>().selectedMission.name);
         Console.WriteLine("Click Play:");
         Object.FindObjectOfType<ButtonPlay>().OnClick();
         Host.RunFrames(3);

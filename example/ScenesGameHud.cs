@@ -5,9 +5,9 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>
-    /// The game scene's HUD: the throttle with its lever bars and tutorials, the engine panel, the
-    /// autopilot button and the on-screen stick (the pause panel's Manche, moved here), and the
-    /// controls object that turns input into the aircraft's stick.
+    /// The game scene's HUD: the throttle with its lever bars and tutorials, the engine and lights
+    /// panels, the instruments, the autopilot button and the on-screen stick (the pause panel's
+    /// Manche, moved here), and the controls object that turns input into the aircraft's stick.
     /// </summary>
     static partial void BuildGameHud()
     {
@@ -37,6 +37,27 @@ public static partial class Scenes
         throttle.gyroTuto.SetActive(false);
         throttle.slider.gameObject.SetActive(true);
         throttleObject.SetActive(true);
+
+        GameObject lights = Make("LightsPanel", hud.transform, typeof(RectTransform), typeof(HUDPainel), typeof(HUDLights));
+        HUDLights lightToggles = lights.GetComponent<HUDLights>();
+        Toggle[] toggles = new[] { "Nav", "Landing", "Strobe", "Transponder", "NoSmoke", "Passanger" }
+            .Select(t => Make("Toggle" + t, lights.transform, typeof(RectTransform), typeof(Toggle)).GetComponent<Toggle>()).ToArray();
+        foreach (Toggle toggle in toggles)
+        {
+            toggle.isOn = true;
+            toggle.gameObject.SetActive(true);
+        }
+        lightToggles.toggleNav = toggles[0];
+        lightToggles.toggleLanding = toggles[1];
+        lightToggles.toggleStroble = toggles[2];
+        lightToggles.toggleTransponder = toggles[3];
+        lightToggles.toggleNoSmoke = toggles[4];
+        lightToggles.togglePassanger = toggles[5];
+        lights.SetActive(true);
+
+        GameObject instruments = Make("Instruments", hud.transform, typeof(RectTransform), typeof(HUDInstrumentsAirplane));
+        ((RectTransform)instruments.transform).sizeDelta = new Vector2(1200, 300);
+        instruments.SetActive(true);
 
         Make("AutoPilotButton", hud.transform, typeof(RectTransform), typeof(Image), typeof(HUDAutoPilot)).SetActive(true);
         pausePanel.GetComponent<PauseScript>().manche.transform.SetParent(hud.transform, false);

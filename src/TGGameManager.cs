@@ -55,6 +55,7 @@ public class TGGameManager : MonoBehaviour
         airplane.transform.rotation = Quaternion.Euler(0, threshold.transform.eulerAngles.y + 90, 0);
         airplaneTransform = airplane.transform;
         planeControl = airplane.GetComponent<TGPlaneControl>();
+        airplane.GetComponentInChildren<ShadowManager>().Initialize();
 
         waypointsGenerator = FindObjectOfType<WaypointsGenerator>();
         waypointsGenerator.gameManager = this;
