@@ -37,16 +37,18 @@ public class InAppManager : MonoBehaviour
         MenuController menuController = FindObjectOfType<MenuController>();
         foreach (KeyValuePair<string, MenuButtonAirplane> pair in menuController.airplanesButtonsBundles)
         {
-            if (Store.Find(pair.Key) != null)
+            Store.Product product = Store.Find(pair.Key);
+            if (product != null)
             {
-                pair.Value.SetPriceText(Store.Find(pair.Key).priceText);
+                pair.Value.SetPriceText(product.priceText);
             }
         }
         foreach (KeyValuePair<string, MenuButtonCity> pair in menuController.citiesButtonsBundles)
         {
-            if (Store.Find(pair.Key) != null)
+            Store.Product product = Store.Find(pair.Key);
+            if (product != null)
             {
-                pair.Value.SetPriceText(Store.Find(pair.Key).priceText);
+                pair.Value.SetPriceText(product.priceText);
             }
         }
     }

@@ -203,7 +203,6 @@ namespace UnityEngine
 
     public class ReflectionProbe : Behaviour
     {
-        public int RenderProbe() => 1;
     }
 
     public class Terrain : Behaviour

@@ -147,8 +147,8 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour mb && mb.awoken && !mb.gameObject.isAsset)
             {
-                if (mb.enabled && mb.gameObject.activeInHierarchy) CallIfExists(mb, "OnDisable");
-                CallIfExists(mb, "OnDestroy");
+                if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
+                Call(mb, "OnDestroy");
                 mb.CancelInvoke();
                 mb.StopAllCoroutines();
             }
@@ -163,7 +163,7 @@ namespace UnityEngine
 
         static void Load(string name, AsyncOperation operation)
         {
-            foreach (GameObject g in sceneObjects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray())
+            foreach (GameObject g in sceneObjects.Where(g => g.transform.parent == null).ToArray())
                 if (!g.destroyed) DestroyNow(g);
             destroyQueue.Clear();
             ActiveScene = name;
@@ -199,7 +199,7 @@ namespace UnityEngine
                     if (now) Activate(mb);
                     else if (mb.awoken)
                     {
-                        if (mb.enabled) CallIfExists(mb, "OnDisable");
+                        if (mb.enabled) Call(mb, "OnDisable");
                         mb.StopAllCoroutines();
                     }
                 }
@@ -211,9 +211,9 @@ namespace UnityEngine
             if (!mb.awoken)
             {
                 mb.awoken = true;
-                CallIfExists(mb, "Awake");
+                Call(mb, "Awake");
             }
-            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) CallIfExists(mb, "OnEnable");
+            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
         }
 
         internal static MethodInfo FindMethod(Type type, string name)
@@ -225,9 +225,7 @@ namespace UnityEngine
             return methods[(type, name)] = m;
         }
 
-        internal static object CallIfExists(MonoBehaviour mb, string name) => Call(mb, name);
-
-        static object Call(MonoBehaviour mb, string name)
+        internal static object Call(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null) return null;

@@ -59,8 +59,6 @@ namespace UnityEngine
             Host.destroyQueue.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) =>
-            (obj is GameObject g ? g : ((Component)obj).gameObject).transform.root.gameObject.keepOnLoad = true;
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Host.Find(type).FirstOrDefault();
@@ -77,7 +75,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfValue = true, isAsset, keepOnLoad, wasActive;
+        internal bool activeSelfValue = true, isAsset, wasActive;
         public Transform transform { get; internal set; }
 
         public GameObject() : this("New Game Object") { }
@@ -134,7 +132,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Live.FirstOrDefault(c => type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) =>
             (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -142,16 +139,6 @@ namespace UnityEngine
             InChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
         IEnumerable<Component> InChildren(Type type, bool includeInactive) =>
             transform.SelfAndDescendants()
                 .Where(t => includeInactive || t.gameObject.activeInHierarchy)
@@ -185,7 +172,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -199,7 +185,7 @@ namespace UnityEngine
                 if (enabledValue == value) return;
                 enabledValue = value;
                 if (this is MonoBehaviour mb && gameObject != null && !gameObject.isAsset && gameObject.activeInHierarchy && mb.awoken)
-                    Host.CallIfExists(mb, value ? "OnEnable" : "OnDisable");
+                    Host.Call(mb, value ? "OnEnable" : "OnDisable");
             }
         }
         public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
@@ -230,7 +216,7 @@ namespace UnityEngine
         {
             foreach (var i in invokes.Where(i => i.method == methodName).ToArray()) { i.cancelled = true; invokes.Remove(i); }
         }
-        public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
+
         public bool IsInvoking() => invokes.Count > 0;
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -240,13 +226,6 @@ namespace UnityEngine
             Host.coroutines.Add(co);
             co.Advance();
             return co;
-        }
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Host.FindMethod(GetType(), methodName).Invoke(this, null));
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in coroutines) if (co.Root == routine) co.done = true;
         }
         public void StopAllCoroutines()
         {
@@ -273,7 +252,6 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly MonoBehaviour owner;
         internal bool done;
-        internal IEnumerator Root;
         float waitUntil;
         AsyncOperation waitOp;
         Coroutine waitCo;
@@ -281,7 +259,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            Root = routine;
             stack.Push(routine);
         }
 
@@ -376,7 +353,6 @@ namespace UnityEngine
                     f.SetValue(to, Map(f.GetValue(from), map));
                 }
             }
-            if (to is Component c) c.OnAttached();
         }
 
         static object Map(object v, Dictionary<Object, Object> map)

@@ -82,5 +82,4 @@ namespace UnityEngine.EventSystems
     }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 }
