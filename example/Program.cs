@@ -12,14 +12,7 @@ public static partial class Program
     {
         Scenes.Register();
         Host.SceneLoaded += name => Console.WriteLine("-- scene loaded: " + name);
-        Application.platform = RuntimePlatform.Android;
-        QualitySettings.SetQualityLevel(6);
-        SystemInfo.graphicsShaderLevel = 25;
-        SystemInfo.processorCount = 4;
-        SystemInfo.systemMemorySize = 3072;
-        SystemInfo.graphicsMemorySize = 512;
-        Screen.width = 1280;
-        Screen.height = 720;
+        Scenes.FirstStartOnAPhone();
 
         SceneManager.LoadScene("Splash");
         Host.RunFrames(1);

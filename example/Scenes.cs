@@ -17,6 +17,21 @@ public static partial class Scenes
     }
 
     /// <summary>
+    /// The device the host reports: a mid-range phone whose quality level was never set.
+    /// </summary>
+    public static void FirstStartOnAPhone()
+    {
+        Application.platform = RuntimePlatform.Android;
+        QualitySettings.SetQualityLevel(6);
+        SystemInfo.graphicsShaderLevel = 25;
+        SystemInfo.processorCount = 4;
+        SystemInfo.systemMemorySize = 3072;
+        SystemInfo.graphicsMemorySize = 512;
+        Screen.width = 1280;
+        Screen.height = 720;
+    }
+
+    /// <summary>
     /// An inactive object with the given components, under parent when there is one. RectTransform
     /// in the list makes it a UI object.
     /// </summary>

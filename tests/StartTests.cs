@@ -11,14 +11,7 @@ public class StartTests
         TestHost.Reset();
         var loaded = new List<string>();
         Host.SceneLoaded += loaded.Add;
-        Application.platform = RuntimePlatform.Android;
-        QualitySettings.SetQualityLevel(6);
-        SystemInfo.graphicsShaderLevel = 25;
-        SystemInfo.processorCount = 4;
-        SystemInfo.systemMemorySize = 3072;
-        SystemInfo.graphicsMemorySize = 512;
-        Screen.width = 1280;
-        Screen.height = 720;
+        Scenes.FirstStartOnAPhone();
 
         SceneManager.LoadScene("Splash");
 
