@@ -29,6 +29,7 @@ public static partial class Program
         ShowCockpit();
         ShowEffects();
         ShowPause();
+        ShowLanding();
     }
 
     static partial void ShowMenu();
@@ -38,4 +39,5 @@ public static partial class Program
     static partial void ShowCockpit();
     static partial void ShowEffects();
     static partial void ShowPause();
+    static partial void ShowLanding();
 }

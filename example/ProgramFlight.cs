@@ -24,7 +24,7 @@ public static partial class Program
         // Flies to the second ring of the window each second, so the window moves on by one.
         for (int i = 0; i < 3; i++)
         {
-            manager.airplaneTransform.position = Rings()[1].position;
+            Scenes.FlyTo(Rings()[1].position);
             Host.RunSeconds(1.1f);
             Console.WriteLine("Flew to ring " + (i + 2) + ":");
             PrintRings();
@@ -32,7 +32,7 @@ public static partial class Program
     }
 
     /// <summary>
-    /// The pause screen's minimap at both zooms, then the way back to the menu.
+    /// The pause screen's minimap at both zooms, the leave dialog declined, and back to the flight.
     /// </summary>
     static partial void ShowPause()
     {
@@ -48,9 +48,35 @@ public static partial class Program
         pause.MinusMap();
         Console.WriteLine("Zoom -: " + Minimap(pause));
         pause.BackToMenu();
-        pause.Yestomenu();
+        pause.Notomenu();
+        pause.ResumeGame();
+        Console.WriteLine("Stayed in the flight (time scale " + Time.timeScale + ")");
+    }
+
+    /// <summary>
+    /// On along the rings; they go under the ground for the last 5 km, where the aircraft heads for
+    /// the destination runway and the mission ends by itself.
+    /// </summary>
+    static partial void ShowLanding()
+    {
+        if (Host.ActiveScene != "GameScene")
+        {
+            return;
+        }
+        TGGameManager manager = UnityEngine.Object.FindObjectOfType<TGGameManager>();
+        DefinitionMission mission = TGGameManager.currentMission;
+        int flown = 0;
+        for (; Rings()[1].position.y >= 0 && flown < 60; flown++)
+        {
+            Scenes.FlyTo(Rings()[1].position);
+            Host.RunSeconds(1.1f);
+        }
+        Console.WriteLine("Flew on " + flown + " rings, now at " + (TGGameManager.airplane.transform.position - manager.terrainParts.position) + " over the terrain; rings under the ground");
+        Scenes.FlyTo(manager.endRunwayStartThreshold.transform.position);
         Host.RunSeconds(1f);
-        Console.WriteLine("Left the flight: now in " + Host.ActiveScene);
+        Console.WriteLine("Landed on " + mission.destRunway + ": now in " + Host.ActiveScene);
+        UnityEngine.Object.FindObjectsOfType<MenuButtonCity>().First(c => c.name == "City_riverton").OnClick();
+        PrintMissions();
     }
 
     static Transform[] Rings()

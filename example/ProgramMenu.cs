@@ -37,15 +37,18 @@ public static partial class Program
         Console.WriteLine("Click harbor: purchase refused, still " + harbor.GetComponentInChildren<UIBitmapFont>().text);
 
         Object.FindObjectsOfType<MenuButtonCity>().First(c => c.name == "City_riverton").OnClick();
+        PrintMissions();
+    }
+
+    static void PrintMissions()
+    {
         Console.WriteLine("Click riverton: selected " + Object.FindObjectOfType<MenuContainerCities>().GetSelectedCityName() + ", missions:");
-        MenuButtonMission[] missions = Object.FindObjectsOfType<MenuButtonMission>();
-        foreach (MenuButtonMission mission in missions)
+        foreach (MenuButtonMission mission in Object.FindObjectsOfType<MenuButtonMission>())
         {
             Console.WriteLine("  " + mission.missionName + " " + mission.missionStatus + ": "
                 + Label(mission, "MissionNumber1") + Label(mission, "MissionNumber2") + " "
                 + Text(mission, "TextAirportName") + " (" + Text(mission, "TextICAOs") + ")");
         }
-
     }
 
     /// <summary>

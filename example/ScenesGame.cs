@@ -9,14 +9,14 @@ public static partial class Scenes
     public static GameObject pausePanel;
 
     /// <summary>
-    /// The city of the chosen mission: its ground, its runways (a threshold at each end, along the
-    /// threshold's x axis), the game manager with the ring generator, and the pause panel.
+    /// The current city (the destination on a second leg): its ground, its runways (a threshold at
+    /// each end, along the threshold's x axis), the game manager with the ring generator, and the
+    /// pause panel.
     /// </summary>
     static partial void BuildGameScene()
     {
-        DefinitionMission mission = TGGameManager.currentMission;
-        string city = mission.name.Split('_')[2].ToLower();
-        DefinitionCity definition = MenuController.citiesDefinitions.First(c => c.name.ToLower() == city);
+        DefinitionCity definition = TGGameManager.currentCityDefinition;
+        string city = definition.name.ToLower();
         float size = Mathf.Abs(definition.topMeters - definition.bottomMeters);
 
         GameObject terrain = Make(city, null, typeof(TerrainScript), typeof(BoxCollider));
@@ -53,6 +53,16 @@ public static partial class Scenes
         manager.SetActive(true);
 
         BuildPausePanel();
+    }
+
+    /// <summary>
+    /// There is no flight model: the host flies the aircraft, held at the origin, to a point by
+    /// moving the terrain under it; only its height is set on the aircraft.
+    /// </summary>
+    public static void FlyTo(Vector3 point)
+    {
+        Object.FindObjectOfType<TerrainScript>().transform.position -= new Vector3(point.x, 0, point.z);
+        TGGameManager.airplane.transform.position = new Vector3(0, point.y, 0);
     }
 
     /// <summary>

@@ -1,11 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Tilt steering: Calibrate takes the device's current tilt as neutral.
+/// Tilt steering: Calibrate takes the device's current tilt as neutral, as it does when added.
 /// </summary>
 public class CalibrationManager : MonoBehaviour
 {
     private static Vector3 neutral;
+
+    void Start()
+    {
+        Calibrate();
+    }
 
     public static void Calibrate()
     {

@@ -7,6 +7,12 @@ public class HUDAutoPilot : MonoBehaviour
 {
     public static bool autoPilotOn;
 
+    // Each flight starts with the autopilot off, whatever the last one left.
+    void Start()
+    {
+        autoPilotOn = false;
+    }
+
     public void toggleAutoPilot()
     {
         autoPilotOn = !autoPilotOn;

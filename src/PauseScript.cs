@@ -68,8 +68,8 @@ public class PauseScript : MonoBehaviour
 
         finishMissionCollider = FindObjectOfType<FinishMissionCollider>();
         // The terrain moves under the plane, so the plane's map spot is the terrain offset turned
-        // negative, and the finish point adds that offset.
-        finishPoint = finishMissionCollider.transform.position + terrainScript.transform.position;
+        // negative, and the finish point takes that offset away.
+        finishPoint = finishMissionCollider.transform.position - terrainScript.transform.position;
 
         mapHelicopterRectTransform = maphelicopter.GetComponent<RectTransform>();
         mapHelicopterRectTransform.anchoredPosition = new Vector2
@@ -79,7 +79,7 @@ public class PauseScript : MonoBehaviour
 
         Vector3 wayPointInMinimap = finishPoint / minimapScale;
         mapWaypointRectTransform = mapwaypoint.GetComponent<RectTransform>();
-        mapWaypointRectTransform.anchoredPosition = new Vector2(-wayPointInMinimap.x, -wayPointInMinimap.z);
+        mapWaypointRectTransform.anchoredPosition = new Vector2(wayPointInMinimap.x, wayPointInMinimap.z);
         CenterScrollOnAirplane();
 
         // The line is drawn from the plane icon to the waypoint: its width is their distance, its

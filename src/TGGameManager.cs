@@ -1,9 +1,10 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Script of the game scene: spawns the aircraft of the chosen mission on its origin runway and
-/// runs the guide rings. The statics are set by the menu before the scene loads.
+/// Script of the game scene: spawns the aircraft of the chosen mission on its origin runway, or
+/// coming into the destination city on a second leg, and runs the guide rings. The statics are set by the menu before the scene loads.
 /// </summary>
 public class TGGameManager : MonoBehaviour
 {
@@ -47,19 +48,41 @@ public class TGGameManager : MonoBehaviour
         originCity = currentMission.name.Split('_')[2].ToLower().Trim();
         destinationCity = string.IsNullOrEmpty(currentMission.destinationCity) ? originCity : currentMission.destinationCity.ToLower().Trim();
 
-        // The runway runs along the threshold's x axis, so the aircraft's nose is turned 90
-        // degrees from it.
-        GameObject threshold = GameObject.Find("Runway_" + currentMission.originRunway.Replace(" ", "_") + "_Threshold");
         airplane = (GameObject)Instantiate(Resources.Load("Prefabs/" + currentAirplane.name, typeof(GameObject)));
-        airplane.transform.position = threshold.transform.position;
-        airplane.transform.rotation = Quaternion.Euler(0, threshold.transform.eulerAngles.y + 90, 0);
         airplaneTransform = airplane.transform;
         planeControl = airplane.GetComponent<TGPlaneControl>();
-        airplane.GetComponentInChildren<ShadowManager>().Initialize();
-
         waypointsGenerator = FindObjectOfType<WaypointsGenerator>();
         waypointsGenerator.gameManager = this;
+
+        if (goToDestinationCity)
+        {
+            // The second leg comes in from the origin city at flying altitude; the spawn point looks
+            // back toward that city, so the aircraft is turned to keep its way.
+            RingPosition spawn = waypointsGenerator.GetSecondCityAirplaneSpawnPosition();
+            airplaneTransform.position = spawn.position;
+            airplaneTransform.rotation = Quaternion.Euler(0, spawn.rotation.eulerAngles.y + 180, 0);
+            planeControl.grounded = false;
+        }
+        else
+        {
+            // The runway runs along the threshold's x axis, so the aircraft's nose is turned 90
+            // degrees from it.
+            GameObject threshold = GameObject.Find("Runway_" + currentMission.originRunway.Replace(" ", "_") + "_Threshold");
+            airplaneTransform.position = threshold.transform.position;
+            airplaneTransform.rotation = Quaternion.Euler(0, threshold.transform.eulerAngles.y + 90, 0);
+        }
+        airplane.GetComponentInChildren<ShadowManager>().Initialize();
+
+        // The path is laid out with the terrain still at the origin, so it is kept in terrain
+        // coordinates.
         waypointsGenerator.GenerateRingsPositions();
+        // A free flight starts on its finish runway.
+        finishMissionCollider.GetComponent<FinishMissionCollider>().skipEntry =
+            finishMissionCollider.GetComponent<BoxCollider>().bounds.Intersects(airplane.GetComponent<BoxCollider>().bounds);
+
+        // Floating origin: the aircraft stays at the world origin and the terrain moves under it.
+        terrainParts.position -= new Vector3(airplaneTransform.position.x, 0, airplaneTransform.position.z);
+        airplaneTransform.position = new Vector3(0, airplaneTransform.position.y, 0);
     }
 
     void Update()
@@ -77,8 +100,12 @@ public class TGGameManager : MonoBehaviour
         {
             finishMissionCollider = new GameObject("FinishMissionCollider");
             finishMissionCollider.AddComponent<FinishMissionCollider>();
-            finishMissionCollider.AddComponent<BoxCollider>().isTrigger = true;
+            BoxCollider box = finishMissionCollider.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            // Takes a touchdown anywhere near the threshold.
+            box.size = new Vector3(400, 100, 400);
         }
+        finishMissionCollider.GetComponent<FinishMissionCollider>().landing = landing;
 
         if (landing)
         {
@@ -92,11 +119,24 @@ public class TGGameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The second leg: the destination city becomes the current one and the game scene loads
+    /// again, with the aircraft coming into it.
+    /// </summary>
+    public void LeaveForDestinationCity()
+    {
+        goToDestinationCity = true;
+        currentCityDefinition = MenuController.citiesDefinitions.First(c => c.name.ToLower().Trim() == destinationCity);
+        LoadingScene.SceneToLoad = "GameScene";
+        SceneManager.LoadScene("Loading");
+    }
+
+    /// <summary>
     /// A successful mission is saved as done for this aircraft, so the menu unlocks the next one.
     /// Either way the game goes back to the menu through the Loading scene.
     /// </summary>
     public void FinishMission(bool success)
     {
+        goToDestinationCity = false;
         if (success)
         {
             PlayerPrefsHelper.SetMissionStatus(currentAirplane.name, currentMission.name, MissionStatus.Done);

@@ -166,6 +166,29 @@ public class CockpitTests : IDisposable
         Assert.Equal(Vector3.zero, Stick(controller));
     }
 
+    [Fact]
+    public void ANewFlightStartsWithTheAutopilotOff()
+    {
+        HUDAutoPilot.autoPilotOn = true;
+
+        HUDThrottle throttle = Fly();
+
+        Assert.False(HUDAutoPilot.autoPilotOn);
+        Assert.False(throttle.isAutoPilot);
+    }
+
+    [Fact]
+    public void ANewFlightTakesThePhonesTiltAsNeutral()
+    {
+        HUDThrottle throttle = Fly(prefs: () =>
+        {
+            Application.platform = RuntimePlatform.Android;
+            Input.acceleration = new Vector3(0, -0.6f, -0.8f);
+        });
+
+        Assert.Equal(Vector3.zero, Stick(throttle.airplaneController));
+    }
+
     [Theory]
     [InlineData("c172", 0, 1)]
     [InlineData("learjet", 0, 2)]

@@ -27,16 +27,20 @@ public class FlightTests
 
     static Transform[] Rings => Object.FindObjectOfType<CanvasWaypoint>().transform.Cast<Transform>().ToArray();
     static List<RingPosition> Path => Object.FindObjectOfType<WaypointsGenerator>().ringsPositions;
-    static Vector3 Threshold(string runway) => GameObject.Find("Runway_" + runway + "_Threshold").transform.position;
-    static Vector3 Finish => Object.FindObjectOfType<FinishMissionCollider>().transform.position;
+    static Vector3 Terrain => Object.FindObjectOfType<TerrainScript>().transform.position;
+    // In terrain coordinates, as the path is kept.
+    static Vector3 Threshold(string runway) => GameObject.Find("Runway_" + runway + "_Threshold").transform.position - Terrain;
+    static Vector3 Finish => Object.FindObjectOfType<FinishMissionCollider>().transform.position - Terrain;
 
     [Fact]
     public void GameSceneSpawnsTheAircraftOnTheOriginRunwayAndHandsItselfToTheRings()
     {
         TGGameManager manager = Fly("m_01_riverton");
 
+        // The aircraft stays at the origin and the terrain moves to put the runway under it.
         Assert.Equal("c172(Clone)", TGGameManager.airplane.name);
-        Assert.Equal(Threshold("RIV_09"), manager.airplaneTransform.position);
+        Assert.Equal(Vector3.zero, manager.airplaneTransform.position);
+        Assert.Equal(Vector3.zero, Threshold("RIV_09") + Terrain);
         Assert.Equal(90f, manager.airplaneTransform.eulerAngles.y, 2);
         Assert.Same(TGGameManager.airplane.GetComponent<TGPlaneControl>(), manager.planeControl);
         Assert.Equal("riverton", manager.terrain.name);
@@ -44,7 +48,7 @@ public class FlightTests
         Assert.Equal(("riverton", "riverton"), (manager.originCity, manager.destinationCity));
         Assert.Same(manager, Object.FindObjectOfType<WaypointsGenerator>().gameManager);
         Assert.Equal(5, Rings.Length);
-        Assert.Equal(Path[0].position, Rings[0].position);
+        Assert.Equal(Path[0].position + Terrain, Rings[0].position);
     }
 
     [Fact]
@@ -56,7 +60,7 @@ public class FlightTests
         // The takeoff run starts one step down the runway; the path ends distanceToTakeoff past
         // the destination threshold, along the runway.
         Assert.Equal(0, path[0].position.y);
-        Assert.True(path[0].position.x > manager.airplaneTransform.position.x);
+        Assert.True(path[0].position.x > Threshold("RIV_09").x);
         Vector3 rollout = Threshold("OKF_27") + Quaternion.Euler(0, 270 - 90, 0) * new Vector3(TGGameManager.currentAirplane.distanceToTakeoff, 0, 0);
         Assert.True(Vector3.Distance(rollout, path[path.Count - 1].position) < 0.1f);
         Assert.Contains(path, p => Vector3.Distance(p.position, Threshold("OKF_27")) < 0.1f);
@@ -92,13 +96,13 @@ public class FlightTests
         Assert.Equal((int)(Path[2].distance / 1000) + " km", second.textMeshValor.text);
 
         Vector3 next = Rings[1].position;
-        manager.airplaneTransform.position = next;
+        Scenes.FlyTo(next);
         Host.RunSeconds(1.1f);
-        Assert.Equal(next, Rings[0].position);
-        Assert.Equal(Path[2].position, Rings[1].position);
+        Assert.Equal(new Vector3(0, next.y, 0), Rings[0].position);
+        Assert.Equal(Path[2].position + Terrain, Rings[1].position);
         Assert.Equal(1, rings.generateCount);
 
-        manager.airplaneTransform.position = next - new Vector3(5000, 0, 0);
+        Scenes.FlyTo(new Vector3(-5000, next.y, 0));
         Host.RunSeconds(1.1f);
         Assert.Equal(2, rings.generateCount);
     }
@@ -109,11 +113,12 @@ public class FlightTests
         TGGameManager manager = Fly("m_01_riverton");
         Host.RunSeconds(2.5f);
         GameObject target = GameObject.Find("TargetMission(Clone)");
-        Assert.Equal(Path[Path.Count - 2].position, target.transform.position);
+        Assert.Equal(Path[Path.Count - 2].position + Terrain, target.transform.position);
 
-        // At 400 m the size aims at (400 + 100) / 100 = 5 and steps there by 0.1 each half second.
+        // At 400 m, 4 km from it, the size aims at (400 + 100) / 100 = 5 and steps there by 0.1
+        // each half second.
         manager.planeControl.grounded = false;
-        manager.airplaneTransform.position = new Vector3(0, 400, 0);
+        Scenes.FlyTo(new Vector3(2000, 400, 0));
         Host.RunSeconds(1f);
         Assert.Equal(1.2f, target.transform.localScale.y, 3);
         Assert.Equal(0.3f, target.transform.localScale.x, 3);
@@ -134,19 +139,22 @@ public class FlightTests
         Host.SceneLoaded += loaded.Add;
         Scenes.pausePanel.SetActive(true);
         PauseScript pause = Scenes.pausePanel.GetComponent<PauseScript>();
-        RectTransform waypoint = (RectTransform)pause.mapwaypoint.transform;
+        RectTransform waypoint = (RectTransform)pause.mapwaypoint.transform, aircraft = (RectTransform)pause.maphelicopter.transform;
 
-        // Riverton is 16000 m across on a 6250 px map, three times that when zoomed in.
+        // Riverton is 16000 m across on a 6250 px map, three times that when zoomed in; the
+        // aircraft (west) and the finish (east) are at their spots on the terrain.
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(-Finish.x / (16000f / 6250f), waypoint.anchoredPosition.x, 2);
+        Assert.Equal(-Terrain.x / (16000f / 6250f), aircraft.anchoredPosition.x, 2);
+        Assert.Equal(Finish.x / (16000f / 6250f), waypoint.anchoredPosition.x, 2);
         pause.PlusMap();
         Assert.Equal(new Vector2(18750, 18750), pause.map.sizeDelta);
-        Assert.Equal(-Finish.x / (16000f / 18750f), waypoint.anchoredPosition.x, 1);
-        Assert.Equal(waypoint.anchoredPosition.magnitude, pause.lineAtoB.sizeDelta.x, 1);
+        Assert.Equal(Finish.x / (16000f / 18750f), waypoint.anchoredPosition.x, 1);
+        Assert.Equal((waypoint.anchoredPosition - aircraft.anchoredPosition).magnitude, pause.lineAtoB.sizeDelta.x, 1);
         pause.PlusMap();
         Assert.Equal(1, pause.ampliCount);
+        Scenes.FlyTo(Finish + Terrain);
         pause.MinusMap();
-        Assert.Equal(-Finish.x / (16000f / 6250f), waypoint.anchoredPosition.x, 2);
+        Assert.Equal(aircraft.anchoredPosition, waypoint.anchoredPosition);
 
         Input.acceleration = new Vector3(0.2f, 0.1f, -1f);
         PlayerPrefs.SetInt("Control", 1);
@@ -170,18 +178,44 @@ public class FlightTests
         Assert.Equal(MissionStatus.Locked, PlayerPrefsHelper.GetMissionStatus("c172", "m_01_riverton"));
     }
 
-    [Theory]
-    [InlineData(true, MissionStatus.Done)]
-    [InlineData(false, MissionStatus.Unlocked)]
-    public void FinishingAMissionSavesItDoneOnlyOnSuccess(bool success, MissionStatus saved)
+    [Fact]
+    public void LandingOnTheDestinationRunwayEndsTheMissionAndTheMenuUnlocksTheNext()
     {
-        TGGameManager manager = Fly("m_01_riverton");
-        PlayerPrefsHelper.SetMissionStatus("c172", "m_01_riverton", MissionStatus.Unlocked);
+        Fly("m_01_riverton");
+        PlayerPrefsHelper.SetLastAirplaneGroup("general");
+        PlayerPrefsHelper.SetLastAirplane("c172");
+        Host.RunSeconds(1f);
+        Assert.Equal("GameScene", Host.ActiveScene);
 
-        manager.FinishMission(success);
-        Host.RunFrames(3);
+        Scenes.FlyTo(Finish + Terrain);
+        Host.RunSeconds(2f);
+        Object.FindObjectsOfType<MenuButtonCity>().First(c => c.name == "City_riverton").OnClick();
 
-        Assert.Equal(saved, PlayerPrefsHelper.GetMissionStatus("c172", "m_01_riverton"));
         Assert.Equal("MenuScene", Host.ActiveScene);
+        Assert.Equal(new[] { MissionStatus.Done, MissionStatus.Unlocked, MissionStatus.Locked },
+            Object.FindObjectsOfType<MenuButtonMission>().OrderBy(m => m.missionName).Select(m => m.missionStatus));
+    }
+
+    [Fact]
+    public void TheEndOfThePathToAnotherCityFliesTheSecondLegIntoItsRunway()
+    {
+        Fly("m_03_riverton");
+        Scenes.FlyTo(Finish + Terrain);
+        Host.RunSeconds(1f);
+
+        // Coming in over the western edge of harbor at flying altitude, heading east.
+        TGGameManager manager = Object.FindObjectOfType<TGGameManager>();
+        Assert.True(TGGameManager.goToDestinationCity);
+        Assert.Equal(("harbor", "harbor"), (TGGameManager.currentCityDefinition.name, manager.terrain.name));
+        Assert.Equal(new Vector3(0, 300, 0), manager.airplaneTransform.position);
+        Assert.Equal(90f, manager.airplaneTransform.eulerAngles.y, 2);
+        Assert.False(manager.planeControl.grounded);
+        Assert.InRange(-Terrain.x, -8100f, -7900f);
+        Assert.Equal(Threshold("HBR_04"), Finish);
+
+        Scenes.FlyTo(Finish + Terrain);
+        Host.RunSeconds(1f);
+        Assert.Equal(MissionStatus.Done, PlayerPrefsHelper.GetMissionStatus("c172", "m_03_riverton"));
+        Assert.False(TGGameManager.goToDestinationCity);
     }
 }

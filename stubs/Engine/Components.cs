@@ -170,7 +170,10 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) =>
             Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers);
 
-        /// <summary>Nearest hit against the active box colliders on the mask's layers.</summary>
+        /// <summary>
+        /// Nearest hit against the active box colliders on the mask's layers; a box that holds the
+        /// origin is not hit.
+        /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             hit = default;
@@ -179,8 +182,8 @@ namespace UnityEngine
             bool found = false;
             foreach (BoxCollider box in Host.Find(typeof(BoxCollider)).Cast<BoxCollider>())
             {
-                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
                 Bounds b = box.bounds;
+                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0 || b.Contains(origin)) continue;
                 float tmin = 0, tmax = best;
                 bool miss = false;
                 for (int axis = 0; axis < 3 && !miss; axis++)

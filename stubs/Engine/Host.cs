@@ -1,7 +1,8 @@
 // Stand-in for the game engine's player loop (UnityEngine). The host program (example/, tests/)
 // registers a builder per scene, loads a scene and runs frames; each frame runs Start, FixedUpdate,
-// Update and LateUpdate on the scene's scripts (in edit mode only on those marked ExecuteInEditMode),
-// then due invokes and coroutines, then the destroys of that frame and a pending scene load.
+// OnTriggerEnter, Update and LateUpdate on the scene's scripts (in edit mode only on those marked
+// ExecuteInEditMode), then due invokes and coroutines, then the destroys of that frame and a pending
+// scene load.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
         static string pendingScene;
         static AsyncOperation pendingOperation;
         static bool inFrame;
@@ -43,7 +45,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in sceneObjects.ToArray()) g.destroyed = true;
             sceneObjects.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
-            invocations.Clear(); coroutines.Clear(); scenes.Clear(); Errors.Clear();
+            invocations.Clear(); coroutines.Clear(); scenes.Clear(); Errors.Clear(); overlaps.Clear();
             pendingScene = null; ActiveScene = null; SceneLoaded = null;
             Time.Reset();
             PlayerPrefs.DeleteAll();
@@ -75,8 +77,11 @@ namespace UnityEngine
                 }
             }
             foreach (string message in new[] { "FixedUpdate", "Update", "LateUpdate" })
+            {
                 foreach (MonoBehaviour mb in scripts)
                     if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, message);
+                if (message == "FixedUpdate") SendTriggerEnters();
+            }
 
             foreach (Invocation inv in invocations.ToArray())
             {
@@ -104,6 +109,27 @@ namespace UnityEngine
                 pendingScene = null;
                 Load(name, pendingOperation);
             }
+        }
+
+        /// <summary>
+        /// OnTriggerEnter(Collider), to the scripts of both objects, once when two active boxes of
+        /// which one is a trigger start to overlap.
+        /// </summary>
+        static void SendTriggerEnters()
+        {
+            BoxCollider[] boxes = Find(typeof(BoxCollider)).Cast<BoxCollider>().Where(b => b.enabled).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < boxes.Length; i++)
+                for (int j = i + 1; j < boxes.Length; j++)
+                {
+                    BoxCollider a = boxes[i], b = boxes[j];
+                    if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+                    now.Add((a, b));
+                    if (overlaps.Contains((a, b))) continue;
+                    foreach (MonoBehaviour mb in a.gameObject.Live.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnTriggerEnter", b);
+                    foreach (MonoBehaviour mb in b.gameObject.Live.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnTriggerEnter", a);
+                }
+            overlaps = now;
         }
 
         internal static void FlushDestroys()
@@ -216,21 +242,21 @@ namespace UnityEngine
             if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        internal static MethodInfo FindMethod(Type type, string name, params Type[] parameters)
         {
             if (methods.TryGetValue((type, name), out MethodInfo m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                    null, Type.EmptyTypes, null);
+                    null, parameters, null);
             return methods[(type, name)] = m;
         }
 
-        internal static object Call(MonoBehaviour mb, string name)
+        internal static object Call(MonoBehaviour mb, string name, Collider other = null)
         {
-            MethodInfo m = FindMethod(mb.GetType(), name);
-            if (m == null) return null;
+            MethodInfo m = other == null ? FindMethod(mb.GetType(), name) : FindMethod(mb.GetType(), name, typeof(Collider));
+            if (m == null || mb.destroyed) return null;
             object result = null;
-            Guard(() => result = m.Invoke(mb, null));
+            Guard(() => result = m.Invoke(mb, other == null ? null : new object[] { other }));
             return result;
         }
 
