@@ -23,13 +23,13 @@ public static partial class Program
         // What each part of the game shows, in the order a player meets it (Program*.cs).
         ShowMenu();
         ShowAircraft();
-        ShowFreeFlight();
         Play();
         ShowFlight();
         ShowCockpit();
         ShowEffects();
         ShowPause();
         ShowLanding();
+        ShowFreeFlight();
     }
 
     static partial void ShowMenu();

@@ -7,8 +7,9 @@ using Object = UnityEngine.Object;
 public static partial class Program
 {
     /// <summary>
-    /// The free flight cities, the paid one clicked (refused), the free one clicked (its runways)
-    /// and a runway picked; then the store offers.
+    /// Back in the menu: the free flight cities, the paid one clicked (refused), the free one
+    /// clicked (its runways), the store offers, then a runway picked with an unowned aircraft
+    /// (refused) and with an owned one (the flight starts).
     /// </summary>
     static partial void ShowFreeFlight()
     {
@@ -24,11 +25,6 @@ public static partial class Program
         Host.RunFrames(1);
         MenuButtonFreeFlightItems[] runways = Object.FindObjectsOfType<MenuButtonFreeFlightItems>();
         Console.WriteLine("Click riverton: runways " + string.Join(", ", runways.Select(r => r.GetComponentInChildren<Text>().text)));
-        runways[1].OnClick();
-        Console.WriteLine("Click " + runways[1].GetComponentInChildren<Text>().text + ": free flight " + TGGameManager.currentMission.name + " in "
-            + TGGameManager.currentCityDefinition.name + " from " + TGGameManager.currentMission.originRunway + " to " + TGGameManager.currentMission.destRunway
-            + " with " + TGGameManager.currentAirplane.name);
-
         Console.WriteLine("Offers (items / pack / discount):");
         OfferPricesController offers = Object.FindObjectOfType<OfferPricesController>();
         PrintOffer("full game", offers.FullGameText, offers.PercentTextFullGame);
@@ -39,6 +35,17 @@ public static partial class Program
         PrintOffer("private", offers.PrivatePackText, offers.PercentTextPrivate);
         PrintOffer("cities", offers.AllCityesPackText, offers.PercentTextCityes);
         PrintOffer("subscription", offers.SubscribeText, offers.PercentSubscribe);
+
+        Object.FindObjectsOfType<MenuButtonAirplane>().First(a => a.airplaneName == "learjet").OnClick();
+        runways[1].OnClick();
+        Host.RunSeconds(1f);
+        Console.WriteLine("With learjet, click " + runways[1].GetComponentInChildren<Text>().text + ": purchase refused, still in " + Host.ActiveScene);
+        Object.FindObjectsOfType<MenuButtonAirplane>().First(a => a.airplaneName == "c172").OnClick();
+        runways[1].OnClick();
+        Host.RunSeconds(3f);
+        Console.WriteLine("With c172: " + Host.ActiveScene + ", free flight " + TGGameManager.currentMission.name + " from " + TGGameManager.currentMission.originRunway
+            + " to " + TGGameManager.currentMission.destRunway + ", aircraft at " + TGGameManager.airplane.transform.position + " on the runway at "
+            + GameObject.Find("Runway_" + TGGameManager.currentMission.originRunway.Replace(" ", "_") + "_Threshold").transform.position);
     }
 
     static void PrintOffer(string pack, Text[] prices, Text percent)

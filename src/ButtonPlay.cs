@@ -32,6 +32,15 @@ public class ButtonPlay : MonoBehaviour
 
     public void OnClick()
     {
+        Play(selectedMission, FindObjectOfType<MenuContainerCities>().GetSelectedCityName());
+    }
+
+    /// <summary>
+    /// Buys the selected aircraft when it is not owned, else flies it on the mission in the city;
+    /// the free flight menu starts its flights here too.
+    /// </summary>
+    public void Play(DefinitionMission mission, string cityName)
+    {
         MenuController menuController = FindObjectOfType<MenuController>();
         if (!airplane.owned)
         {
@@ -39,13 +48,12 @@ public class ButtonPlay : MonoBehaviour
             return;
         }
 
-        string cityName = FindObjectOfType<MenuContainerCities>().GetSelectedCityName();
-        if (selectedMission != null && cityName != string.Empty)
+        if (mission != null && cityName != string.Empty)
         {
             PlayerPrefsHelper.SetLastAirplane(airplane.name);
             PlayerPrefsHelper.SetLastAirplaneGroup(FindObjectOfType<MenuContainerAirplaneGroups>().GetSelectedAirplaneGroupName());
             TGGameManager.currentAirplane = airplane;
-            TGGameManager.currentMission = selectedMission;
+            TGGameManager.currentMission = mission;
             TGGameManager.currentCityDefinition = MenuController.citiesDefinitions.First(c => c.name == cityName);
             LoadingScene.SceneToLoad = "GameScene";
             SceneManager.LoadScene("Loading");

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Script of the Loading scene: loads SceneToLoad in the background.
+/// Script of the Loading scene: loads SceneToLoad in the background, and brings back the audio that
+/// the splash paused once that scene is in.
 /// </summary>
 public class LoadingScene : MonoBehaviour
 {
@@ -18,5 +19,11 @@ public class LoadingScene : MonoBehaviour
     {
         AsyncOperation async = SceneManager.LoadSceneAsync(SceneToLoad);
         yield return async;
+    }
+
+    // The loaded scene replaces this one.
+    void OnDestroy()
+    {
+        AudioListener.pause = false;
     }
 }

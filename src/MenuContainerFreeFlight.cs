@@ -82,20 +82,13 @@ public class MenuContainerFreeFlight : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the free flight for the game: it starts and ends on the clicked runway, "AIRPORT NN",
-    /// in the selected city, with the selected aircraft.
+    /// Starts the free flight as Play starts a mission: it starts and ends on the clicked runway,
+    /// "AIRPORT NN", in the selected city, with the selected aircraft, or buys that aircraft.
     /// </summary>
     public void HandleMenuClick(MenuButtonFreeFlightItems button)
     {
         string runway = button.GetComponentInChildren<Text>().text;
-        TGGameManager.currentCityDefinition = selectedCity;
-        TGGameManager.currentMission = new DefinitionMission { name = "m_00_" + selectedCity.name.ToLower().Trim(), originRunway = runway, destRunway = runway };
-
-        string airplaneName = FindObjectOfType<MenuController>().GetSelectedAirplaneName();
-        if (airplaneName != string.Empty)
-        {
-            TGGameManager.currentAirplane = MenuController.airplaneDefinitions[airplaneName];
-        }
+        FindObjectOfType<ButtonPlay>().Play(new DefinitionMission { name = "m_00_" + selectedCity.name.ToLower().Trim(), originRunway = runway, destRunway = runway }, selectedCity.name);
     }
 
     private RectTransform CreateButton(GameObject template, string name, int x, int y)

@@ -121,6 +121,10 @@ public class OfferPricesController : MonoBehaviour
         // discount.
         SubscribeCount = SubscribePriceNumber * 2;
 
+        // Summed before the "not loaded" markers below are set, so a pack without prices adds
+        // nothing.
+        FullGameCount = ComercialCount + MilitaryCount + PrivateCount + SpecialCount + CargoCount + AllCityesCount + inAppManager.GetPriceNumber(InAppManager.IAP_PREMIUM_SUBSCRIBE);
+
         // A total or price of zero becomes -1, which means "not loaded" and shows "Loading..."
         // below; it also keeps checkPorcent from dividing by zero.
         ComercialCount = ComercialCount == 0 ? -1 : ComercialCount;
@@ -130,9 +134,6 @@ public class OfferPricesController : MonoBehaviour
         PrivateCount = PrivateCount == 0 ? -1 : PrivateCount;
         AllCityesCount = AllCityesCount == 0 ? -1 : AllCityesCount;
 
-        // Every -1 placeholder is added in too, so the full game total only reads -1 in a rare
-        // case and can show a price that is too low while prices load.
-        FullGameCount = ComercialCount + MilitaryCount + PrivateCount + SpecialCount + CargoCount + AllCityesCount + inAppManager.GetPriceNumber(InAppManager.IAP_PREMIUM_SUBSCRIBE);
         FullGameCount = FullGameCount == 0 ? -1 : FullGameCount;
 
         ComercialPriceNumber = ComercialPriceNumber == 0 ? -1 : ComercialPriceNumber;
@@ -275,7 +276,8 @@ public class OfferPricesController : MonoBehaviour
 
         System.GC.Collect();
 
-        string valor = symbol.Replace(numbers, string.Empty);
+        // Trimmed, so a space between the number and the symbol after it is not read as its end.
+        string valor = symbol.Replace(numbers, string.Empty).Trim();
 
         // In "1.234,56" the third character from the end is ',', so comma is the decimal mark and
         // dot groups thousands.

@@ -204,7 +204,7 @@ public class SplashController : MonoBehaviour
 
     IEnumerator LoadScene()
     {
-        // Audio stays paused from here on. Nothing in this class resumes it.
+        // Audio stays paused through the Loading scene, which resumes it once the next scene is in.
         AudioListener.pause = true;
 
         AsyncOperation async = SceneManager.LoadSceneAsync("Loading");

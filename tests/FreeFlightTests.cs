@@ -29,7 +29,7 @@ public class FreeFlightTests
     static MenuButtonFreeFlightItems[] Runways => Object.FindObjectsOfType<MenuButtonFreeFlightItems>();
 
     [Fact]
-    public void FreeFlightListsTheCitiesAndSetsAFlightFromTheChosenRunwayOfTheOwnedCity()
+    public void FreeFlightListsTheCitiesAndStartsAFlightFromTheChosenRunwayOfTheOwnedCity()
     {
         MenuContainerFreeFlight freeFlight = OpenMenu();
         MenuButtonFreeFlightCities riverton = freeFlight.freeFlightCitiesDictionary[Id + "riverton"];
@@ -44,11 +44,34 @@ public class FreeFlightTests
         Assert.All(Runways, r => Assert.Equal(MenuContainerFreeFlight.FreeFlightSubMenuOption.Runway, r.myOption));
 
         Runways[3].OnClick();
+        Host.RunSeconds(2f);
+        Assert.Equal("GameScene", Host.ActiveScene);
         Assert.Equal("m_00_riverton", TGGameManager.currentMission.name);
-        Assert.Equal("OKF 27", TGGameManager.currentMission.originRunway);
         Assert.Equal("OKF 27", TGGameManager.currentMission.destRunway);
         Assert.Equal("riverton", TGGameManager.currentCityDefinition.name);
         Assert.Equal("c172", TGGameManager.currentAirplane.name);
+        Vector3 runway = GameObject.Find("Runway_OKF_27_Threshold").transform.position;
+        Assert.Equal(Vector3.zero, runway);
+
+        // It starts on its finish, and ends when the aircraft comes back to it.
+        Scenes.FlyTo(new Vector3(2000, 300, 0));
+        Host.RunFrames(2);
+        Scenes.FlyTo(runway - new Vector3(2000, 0, 0));
+        Host.RunSeconds(1f);
+        Assert.Equal("MenuScene", Host.ActiveScene);
+    }
+
+    [Fact]
+    public void AFreeFlightWithAnUnownedAircraftDoesNotStart()
+    {
+        OpenMenu().freeFlightCitiesDictionary[Id + "riverton"].OnClick();
+        Host.RunFrames(1);
+        Object.FindObjectsOfType<MenuButtonAirplane>().First(a => a.airplaneName == "learjet").OnClick();
+
+        Runways[0].OnClick();
+        Host.RunSeconds(1f);
+
+        Assert.Equal("MenuScene", Host.ActiveScene);
     }
 
     [Fact]
@@ -61,10 +84,28 @@ public class FreeFlightTests
         Assert.Equal(new[] { "₩3,300.00", "₩2,200.00" }, offers.AllCityesPackText.Select(t => t.text));
         Assert.Equal("33%", offers.PercentTextCityes.text);
         Assert.Equal(new[] { "₩2,200.00", "₩1,100.00" }, offers.SubscribeText.Select(t => t.text));
-        Assert.Equal(new[] { "₩19,798.00", "₩9,900.00" }, offers.FullGameText.Select(t => t.text));
+        Assert.Equal(new[] { "₩19,800.00", "₩9,900.00" }, offers.FullGameText.Select(t => t.text));
         Assert.Equal("50%", offers.PercentTextFullGame.text);
         Assert.Equal(new[] { "Loading...", "Loading..." }, offers.MilitaryPackText.Select(t => t.text));
         Assert.Equal("0%", offers.PercentTextMilitary.text);
+    }
+
+    [Fact]
+    public void OffersTakeAPriceWithTheSymbolAfterTheNumber()
+    {
+        Store.Product b737 = Store.Find(Id + "b737");
+        string text = b737.priceText;
+        b737.priceText = "5.500,00 €";
+        try
+        {
+            OpenMenu();
+            OfferPricesController offers = Object.FindObjectOfType<OfferPricesController>();
+            Assert.Equal(new[] { "5.500,00€", "4.400,00€" }, offers.ComercialPackText.Select(t => t.text));
+        }
+        finally
+        {
+            b737.priceText = text;
+        }
     }
 
     [Theory]

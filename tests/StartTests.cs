@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void SplashPicksAQualityLevelAndTheLoadingSceneOpensTheMenu()
+    public void SplashPicksAQualityLevelAndTheLoadingSceneOpensTheMenuWithTheSoundBack()
     {
         TestHost.Reset();
         var loaded = new List<string>();
@@ -19,5 +19,6 @@ public class StartTests
         Assert.Equal(0, QualitySettings.antiAliasing);
         Host.RunSeconds(1f);
         Assert.Equal(new[] { "Splash", "Loading", "MenuScene" }, loaded);
+        Assert.False(AudioListener.pause);
     }
 }
