@@ -38,22 +38,7 @@ public static partial class Scenes
         throttle.slider.gameObject.SetActive(true);
         throttleObject.SetActive(true);
 
-        GameObject lights = Make("LightsPanel", hud.transform, typeof(RectTransform), typeof(HUDPainel), typeof(HUDLights));
-        HUDLights lightToggles = lights.GetComponent<HUDLights>();
-        Toggle[] toggles = new[] { "Nav", "Landing", "Strobe", "Transponder", "NoSmoke", "Passanger" }
-            .Select(t => Make("Toggle" + t, lights.transform, typeof(RectTransform), typeof(Toggle)).GetComponent<Toggle>()).ToArray();
-        foreach (Toggle toggle in toggles)
-        {
-            toggle.isOn = true;
-            toggle.gameObject.SetActive(true);
-        }
-        lightToggles.toggleNav = toggles[0];
-        lightToggles.toggleLanding = toggles[1];
-        lightToggles.toggleStroble = toggles[2];
-        lightToggles.toggleTransponder = toggles[3];
-        lightToggles.toggleNoSmoke = toggles[4];
-        lightToggles.togglePassanger = toggles[5];
-        lights.SetActive(true);
+        LightsPanel(hud.transform);
 
         GameObject instruments = Make("Instruments", hud.transform, typeof(RectTransform), typeof(HUDInstrumentsAirplane));
         ((RectTransform)instruments.transform).sizeDelta = new Vector2(1200, 300);
@@ -64,6 +49,32 @@ public static partial class Scenes
         hud.SetActive(true);
 
         Make("Controls", null, typeof(JoystickManche)).SetActive(true);
+    }
+
+    /// <summary>
+    /// The lights panel: its six toggles on, each wired to HUDLights.clicked with its number.
+    /// </summary>
+    public static HUDLights LightsPanel(Transform parent)
+    {
+        GameObject lights = Make("LightsPanel", parent, typeof(RectTransform), typeof(HUDPainel), typeof(HUDLights));
+        HUDLights lightToggles = lights.GetComponent<HUDLights>();
+        Toggle[] toggles = new[] { "Nav", "Landing", "Strobe", "Transponder", "NoSmoke", "Passanger" }
+            .Select(t => Make("Toggle" + t, lights.transform, typeof(RectTransform), typeof(Toggle)).GetComponent<Toggle>()).ToArray();
+        for (int i = 0; i < toggles.Length; i++)
+        {
+            string id = (i + 1).ToString();
+            toggles[i].isOn = true;
+            toggles[i].onValueChanged.AddListener(on => lightToggles.clicked(id));
+            toggles[i].gameObject.SetActive(true);
+        }
+        lightToggles.toggleNav = toggles[0];
+        lightToggles.toggleLanding = toggles[1];
+        lightToggles.toggleStroble = toggles[2];
+        lightToggles.toggleTransponder = toggles[3];
+        lightToggles.toggleNoSmoke = toggles[4];
+        lightToggles.togglePassanger = toggles[5];
+        lights.SetActive(true);
+        return lightToggles;
     }
 
     static Image HudImage(string name, Transform parent)

@@ -96,19 +96,13 @@ public class AircraftTests
         Assert.Equal(instrument + "(Clone)", creator.lstCockpitPanelVetor[0].transform.GetChild(0).name);
     }
 
-    /// <summary>A HUD with the lights panel, its toggles on, the sky at the hour and the trainer.</summary>
+    /// <summary>The game HUD's lights panel, its toggles on, the sky at the hour and the trainer.</summary>
     static (HUDLights hud, GameObject plane) LightsPanel(float hour)
     {
         TestHost.Reset();
         Made("Sky", null, typeof(TOD_Sky)).GetComponent<TOD_Sky>().hour = hour;
-        GameObject panel = Scenes.Make("Lights", null, typeof(HUDLights));
-        var hud = panel.GetComponent<HUDLights>();
-        Toggle On(string name) => Made(name, panel.transform, typeof(Toggle)).GetComponent<Toggle>();
-        (hud.toggleNav, hud.toggleLanding, hud.toggleStroble) = (On("Nav"), On("Landing"), On("Strobe"));
-        (hud.toggleTransponder, hud.togglePassanger) = (On("Transponder"), On("Passenger"));
-        foreach (Toggle toggle in panel.GetComponentsInChildren<Toggle>(true)) toggle.isOn = true;
+        HUDLights hud = Scenes.LightsPanel(null);
         GameObject plane = Load("Prefabs/c172");
-        panel.SetActive(true);
         Host.RunSeconds(0.3f);
         return (hud, plane);
     }
@@ -117,7 +111,7 @@ public class AircraftTests
         string.Join(",", plane.GetComponentsInChildren<LightBlinking>().Select(l => l.name).Distinct().OrderBy(n => n));
 
     [Fact]
-    public void LightsPanelFindsTheAircraftAndFlipsAGroupPerClick()
+    public void LightsPanelFindsTheAircraftAndFlipsAGroupPerToggleTap()
     {
         (HUDLights hud, GameObject plane) = LightsPanel(22f);
         Material material = plane.GetComponent<TGLightManager>().materialAviao;
@@ -125,9 +119,9 @@ public class AircraftTests
         Assert.Equal("LIGHT_BLINK,LIGHT_FAROL,LIGHT_GREEN,LIGHT_RED,LIGHT_TRANSPONDER", Lit(plane));
         Assert.True(landing.enabled && hud.togglePassanger.isOn && material.GetFloat("_Lights") == 1);
 
-        hud.clicked("2");
-        hud.clicked("6");
-        hud.clicked("5");
+        hud.toggleLanding.isOn = false;
+        hud.togglePassanger.isOn = false;
+        hud.toggleNoSmoke.isOn = false;
 
         Assert.Equal("LIGHT_BLINK,LIGHT_GREEN,LIGHT_RED,LIGHT_TRANSPONDER", Lit(plane));
         Assert.False(landing.enabled);
@@ -137,18 +131,29 @@ public class AircraftTests
     }
 
     [Theory]
-    [InlineData("1", "LIGHT_BLINK,LIGHT_FAROL,LIGHT_TRANSPONDER")]
-    [InlineData("3", "LIGHT_FAROL,LIGHT_GREEN,LIGHT_RED,LIGHT_TRANSPONDER")]
-    [InlineData("4", "LIGHT_BLINK,LIGHT_FAROL,LIGHT_GREEN,LIGHT_RED")]
-    [InlineData("7", "LIGHT_BLINK,LIGHT_FAROL,LIGHT_GREEN,LIGHT_RED,LIGHT_TRANSPONDER")]
-    public void EachClickedIdFlipsOnlyItsGroupAndPassengerLightsStartOffByDay(string id, string lit)
+    [InlineData(0, "LIGHT_BLINK,LIGHT_FAROL,LIGHT_TRANSPONDER")]
+    [InlineData(2, "LIGHT_FAROL,LIGHT_GREEN,LIGHT_RED,LIGHT_TRANSPONDER")]
+    [InlineData(3, "LIGHT_BLINK,LIGHT_FAROL,LIGHT_GREEN,LIGHT_RED")]
+    public void EachToggleFlipsOnlyItsGroupAndPassengerLightsStartOffByDay(int toggle, string lit)
     {
         (HUDLights hud, GameObject plane) = LightsPanel(12f);
 
-        hud.clicked(id);
+        hud.GetComponentsInChildren<Toggle>()[toggle].isOn = false;
 
         Assert.Equal(lit, Lit(plane));
         Assert.False(hud.togglePassanger.isOn || plane.GetComponent<TGLightManager>().materialAviao.GetFloat("_Lights") == 1);
+    }
+
+    [Fact]
+    public void NightfallSwitchesTheCabinLightsOnThroughThePassengerToggle()
+    {
+        (HUDLights hud, GameObject plane) = LightsPanel(12f);
+
+        Object.FindObjectOfType<TOD_Sky>().hour = 22f;
+        Host.RunSeconds(3f);
+
+        Assert.True(hud.togglePassanger.isOn);
+        Assert.Equal(1f, plane.GetComponent<TGLightManager>().materialAviao.GetFloat("_Lights"));
     }
 
     [Theory]

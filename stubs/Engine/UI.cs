@@ -1,6 +1,7 @@
-// Stand-in for the game engine's UI components (UnityEngine.UI) and pointer events
-// (UnityEngine.EventSystems). Nothing is drawn; the state is kept.
+// Stand-in for the game engine's UI components (UnityEngine.UI), pointer events
+// (UnityEngine.EventSystems) and UI events (UnityEngine.Events). Nothing is drawn; the state is kept.
 using System;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -41,7 +42,21 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        public class ToggleEvent : UnityEvent<bool> { }
+        // Listeners added at run time are not copied by Instantiate.
+        public readonly ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+        /// <summary>Raises onValueChanged when the value changes.</summary>
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class Slider : Selectable
@@ -82,4 +97,16 @@ namespace UnityEngine.EventSystems
     }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        event UnityAction<T0> listeners;
+        public void AddListener(UnityAction<T0> call) => listeners += call;
+        public void Invoke(T0 arg0) => listeners?.Invoke(arg0);
+    }
 }
