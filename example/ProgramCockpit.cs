@@ -24,7 +24,11 @@ public static partial class Program
             + throttle.slider.minValue + " to " + throttle.slider.maxValue + ", throttle tutorial " + (throttle.newPhantom ? "on" : "off"));
         Console.WriteLine("  instruments: " + string.Join(", ", Object.FindObjectOfType<HUDInstrumentsAirplane>().transform.Cast<Transform>()
             .Select(i => i.name.Replace("(Clone)", "") + " at y " + i.localPosition.y))
-            + "; lights: " + string.Join(", ", TGGameManager.airplane.GetComponentsInChildren<LightBlinking>().Select(l => l.name)));
+            + "; lights: " + Lights());
+        HUDLights lightsPanel = Object.FindObjectOfType<HUDLights>();
+        lightsPanel.toggleNav.isOn = false;
+        Console.WriteLine("  nav light toggle tapped off: " + Lights());
+        lightsPanel.toggleNav.isOn = true;
         foreach (float value in new[] { 0.8f, -0.3f, -0.05f, 0.6f })
         {
             throttle.SetThrottle(value);
@@ -76,6 +80,8 @@ public static partial class Program
         Input.SetAxis("rudder", 0);
         Application.platform = RuntimePlatform.Android;
     }
+
+    static string Lights() => string.Join(", ", TGGameManager.airplane.GetComponentsInChildren<LightBlinking>().Select(l => l.name));
 
     static string Throttle(HUDThrottle throttle)
     {

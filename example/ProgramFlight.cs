@@ -17,7 +17,7 @@ public static partial class Program
         TGGameManager manager = UnityEngine.Object.FindObjectOfType<TGGameManager>();
         Console.WriteLine("Flight: " + TGGameManager.currentAirplane.name + ", mission " + TGGameManager.currentMission.name
             + " from " + TGGameManager.currentMission.originRunway + " to " + TGGameManager.currentMission.destRunway
-            + ", aircraft at " + manager.airplaneTransform.position);
+            + ", aircraft at " + manager.airplaneTransform.position + ", its shadow at " + UnityEngine.Object.FindObjectOfType<ShadowManager>().transform.position);
         PrintRings();
         TargetMarker();
 

@@ -38,7 +38,7 @@ public class AircraftTests
     }
 
     [Fact]
-    public void InstallFitsEnginesLightsPanelsMaterialsShadowAndLightManager()
+    public void InstallFitsEnginesSoundsLightsPanelsMaterialsShadowAndLightManager()
     {
         TGAircraftCreator creator = RegisteredModel();
         Transform model = creator.transform.Find("_model");
@@ -50,6 +50,7 @@ public class AircraftTests
         Assert.Equal(1.2f, turbine.transform.localScale.x, 4);
         Assert.Same(creator.GetComponent<TGEnginesManager>(), turbine.engineManager);
         Assert.Equal("Engine_Starter Engine_Off", turbine.starter.clip.name + " " + turbine.turningOff.clip.name);
+        Assert.Equal("TG_Explosion", creator.soundExplosion.GetComponent<AudioSource>().clip.name);
         Assert.Null(model.Find("Engine").GetComponent<MeshRenderer>());
 
         LightBlinking[] lights = model.Find("Wing_L[LIGHT_RED]/CanvasLight(Clone)").GetComponentsInChildren<LightBlinking>();

@@ -86,6 +86,15 @@ public class FlightTests
     }
 
     [Fact]
+    public void TheShadowLiesOnTheRunwayUnderTheAircraft()
+    {
+        Fly("m_01_riverton");
+        Host.RunSeconds(0.3f);
+
+        Assert.Equal(Vector3.zero, Object.FindObjectOfType<ShadowManager>().transform.position);
+    }
+
+    [Fact]
     public void RingWindowShiftsAsTheAircraftPassesARingAndRegeneratesFarFromIt()
     {
         TGGameManager manager = Fly("m_01_riverton");
