@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Script of the game scene: spawns the aircraft of the chosen mission on its origin runway, or
-/// coming into the destination city on a second leg, and runs the guide rings. The statics are set by the menu before the scene loads.
+/// coming into the destination city on a second leg, and runs the guide rings. The statics are set
+/// by the menu before the scene loads.
 /// </summary>
 public class TGGameManager : MonoBehaviour
 {
