@@ -54,7 +54,7 @@ public class FlightTests
     [Fact]
     public void LandingPathRunsFromTheRunwayToTheRolloutPastTheDestinationThreshold()
     {
-        TGGameManager manager = Fly("m_01_riverton");
+        Fly("m_01_riverton");
         List<RingPosition> path = Path;
 
         // The takeoff run starts one step down the runway; the path ends distanceToTakeoff past
@@ -97,7 +97,7 @@ public class FlightTests
     [Fact]
     public void RingWindowShiftsAsTheAircraftPassesARingAndRegeneratesFarFromIt()
     {
-        TGGameManager manager = Fly("m_01_riverton");
+        Fly("m_01_riverton");
         WaypointsGenerator rings = Object.FindObjectOfType<WaypointsGenerator>();
         RingDescriptionCanvas second = Rings[1].GetComponent<RingDescriptionCanvas>();
         Assert.Equal("", Rings[0].GetComponent<RingDescriptionCanvas>().textMeshValor.text);
