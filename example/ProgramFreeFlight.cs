@@ -15,11 +15,11 @@ public static partial class Program
     {
         MenuContainerFreeFlight freeFlight = Object.FindObjectOfType<MenuContainerFreeFlight>();
         Console.WriteLine("Free flight: cities " + string.Join(", ", freeFlight.freeFlightCitiesDictionary.Values.Select(c => c.cityDefinition.name + " "
-            + (c.transform.Find("ImageOwnedBackground").gameObject.activeSelf ? "owned" : c.GetComponentInChildren<Text>().text))));
+            + (c.transform.Find("ImageOwnedBackground").gameObject.activeSelf ? "owned" : CityPrice(c)))));
 
         MenuButtonFreeFlightCities harbor = freeFlight.freeFlightCitiesDictionary.Values.First(c => c.cityDefinition.name == "harbor");
         harbor.OnClick();
-        Console.WriteLine("Click harbor: purchase refused, still " + harbor.GetComponentInChildren<Text>().text);
+        Console.WriteLine("Click harbor: purchase refused, still " + CityPrice(harbor));
 
         freeFlight.freeFlightCitiesDictionary.Values.First(c => c.cityDefinition.name == "riverton").OnClick();
         Host.RunFrames(1);
@@ -46,6 +46,11 @@ public static partial class Program
         Console.WriteLine("With c172: " + Host.ActiveScene + ", free flight " + TGGameManager.currentMission.name + " from " + TGGameManager.currentMission.originRunway
             + " to " + TGGameManager.currentMission.destRunway + ", aircraft at " + TGGameManager.airplane.transform.position + " on the runway at "
             + GameObject.Find("Runway_" + TGGameManager.currentMission.originRunway.Replace(" ", "_") + "_Threshold").transform.position);
+    }
+
+    static string CityPrice(MenuButtonFreeFlightCities city)
+    {
+        return city.transform.Find("ImagePriceBackground").GetComponentInChildren<Text>().text;
     }
 
     static void PrintOffer(string pack, Text[] prices, Text percent)

@@ -17,12 +17,12 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The device the host reports: a mid-range phone whose quality level was never set.
+    /// The device the host reports: a mid-range phone at the engine's default quality level.
     /// </summary>
     public static void FirstStartOnAPhone()
     {
         Application.platform = RuntimePlatform.Android;
-        QualitySettings.SetQualityLevel(6);
+        QualitySettings.SetQualityLevel(QualitySettings.names.Length - 1);
         SystemInfo.graphicsShaderLevel = 25;
         SystemInfo.processorCount = 4;
         SystemInfo.systemMemorySize = 3072;

@@ -74,7 +74,7 @@ public class HUDLights : HUDScript{
             lightManager = aircraft.GetComponent<TGLightManager>();
             // Passenger lights start off by day and on by night. Every state then comes from the
             // toggles, so the true values set in init are overwritten.
-            isDay = skydome.IsDay;
+            isDay = skydome != null && skydome.IsDay;
             if (isDay)
                 togglePassanger.isOn = false;
             else

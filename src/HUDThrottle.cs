@@ -115,9 +115,10 @@ public class HUDThrottle : MonoBehaviour{
                 }
             
                 
-                // Only 1, 2 or 4 turbines are handled. Any other count leaves leversFirstPosition
-                // null, so updateThrottle then does nothing.
+                // Only 1, 2 or 4 turbines get lever bars. Any other count gets none, and the slider
+                // still drives the throttle.
                 int nTruste = turbines.Length;
+                leversFirstPosition = new Vector3[0];
 
                 if (nTruste == 4) {
                     barLever1[0].enabled = false;

@@ -69,7 +69,7 @@ public class MenuButtonFreeFlightCities : MonoBehaviour
 
         if (infoText == null)
         {
-            infoText = GetComponentInChildren<Text>();
+            infoText = buyBackground.GetComponentInChildren<Text>();
         }
 
         // Key uses the lowercased, trimmed name. Re-registering replaces an older button for the

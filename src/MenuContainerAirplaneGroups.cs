@@ -415,10 +415,14 @@ public class MenuContainerAirplaneGroups : MonoBehaviour {
             {
                 HandleItemClick(selectedAirplaneGroup);
                 // The open group is closed first, and the new one opens from RestoreItemsPositions
-                // once the close is done. A name that is not found queues -1, which means nothing.
-                ForceSelection(buttonIndex);
+                // once the close is done. A name that is not found queues -1, which means nothing;
+                // a close ignored during an animation queues nothing either.
+                if (selectedAirplaneGroup == -1)
+                {
+                    ForceSelection(buttonIndex);
+                }
             }
-            else {
+            else if (buttonIndex != -1) {
                 HandleItemClick(buttonIndex);
             }
         }

@@ -308,7 +308,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
         // The prefab path is "Prefabs/" plus the aircraft name.
         objMenu = (GameObject)Instantiate(Resources.Load("Prefabs/" + airplaneName, typeof(GameObject)));
 
-        AircraftInfo info = FindObjectOfType<AircraftInfo>();
+        AircraftInfo info = objMenu.GetComponent<AircraftInfo>();
         float asize = info.aircraftSize;
         // Height grows with aircraft size and is clamped: a size of 30 gives 1750, raised to 2000;
         // a size of 60 or more gives 3500.

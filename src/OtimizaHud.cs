@@ -72,16 +72,13 @@ public class OtimizaHud : MonoBehaviour {
                     }
                     else
                     {
-                        // Both name checks use the sprite as it is after the first swap, so one
-                        // image can count twice.
                         if (imagem.sprite.name.ToLower().IndexOf("background") >= 0)
                         {
                             imagem.sprite = whenBackground;
                             qtde++;
                             print(go.name);
                         }
-
-                        if (imagem.sprite.name.ToLower().IndexOf("uisprite") >= 0)
+                        else if (imagem.sprite.name.ToLower().IndexOf("uisprite") >= 0)
                         {
                             imagem.sprite = whenUISprite;
                             qtde++;

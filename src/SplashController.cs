@@ -27,12 +27,12 @@ public class SplashController : MonoBehaviour
             Caching.CleanCache();
         }
 
-        overallQuality = QualitySettings.GetQualityLevel();
         //if graphics level is unset, select automatically
         if (overallQuality == 6)
         {
             SelectAutomaticQuality();
         }
+        overallQuality = QualitySettings.GetQualityLevel();
 
         //set anti-aliasing filter off for mobile  
         if (Application.platform == RuntimePlatform.Android

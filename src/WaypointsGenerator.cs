@@ -291,7 +291,7 @@ public class WaypointsGenerator : MonoBehaviour
 		ClearRings ();
 		// The path ends with a landing when origin and destination are the same city or when the
 		// loaded terrain already belongs to the destination.
-		bool finalAriportComponent = gameManager.terrain.name.ToLower ().Trim ().Contains (gameManager.destinationCity);
+		bool finalAriportComponent = gameManager.terrain.name.ToLower ().Trim ().Contains (gameManager.destinationCity.ToLower ().Trim ());
 		if (gameManager.destinationCity == gameManager.originCity || finalAriportComponent) {
 			GenerateLandingPath (false);
 			gameManager.CreateDestinationCollider (true);
@@ -532,7 +532,7 @@ public class WaypointsGenerator : MonoBehaviour
 		}
 
 		if (!forceLanding && TGGameManager.goToDestinationCity) {
-			Vector3 runwayPosition = gameManager.airplaneTransform.position + (gameManager.airplaneTransform.rotation) * Vector3.forward;
+			Vector3 runwayPosition = gameManager.airplaneTransform.position + (gameManager.airplaneTransform.rotation) * Vector3.forward * 1000;
 			ringsPositions.AddRange (GetPointsBetween (gameManager.airplaneTransform.position, Vector3.MoveTowards(gameManager.airplaneTransform.position, runwayPosition, 1000), true));
 		}
 		//Altitude de seguranca após margem

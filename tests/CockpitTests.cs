@@ -208,6 +208,7 @@ public class CockpitTests : IDisposable
     [InlineData(0, 1, 0.4f)]
     [InlineData(0, 2, 0f)]
     [InlineData(2, 3, 0.2f)]
+    [InlineData(1, 1, 0.5333f)]
     public void ThrustIsScaledByTheShareOfEnginesRunning(int extra, int off, float thrust)
     {
         HUDThrottle throttle = Fly("b737", null, ExtraEngines(extra));

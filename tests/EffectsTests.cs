@@ -260,7 +260,7 @@ public class EffectsTests
     [Theory]
     [InlineData(null, "Bg", 1, "Blank")]
     [InlineData("Panel_Background", "Bg", 1, "Bg")]
-    [InlineData("Panel_Background", "UISprite_Bg", 2, "Atlas")]
+    [InlineData("Panel_Background", "UISprite_Bg", 1, "UISprite_Bg")]
     [InlineData("Button_uisprite", "Bg", 1, "Atlas")]
     [InlineData("Icon", "Bg", 0, "Icon")]
     public void OtimizaHudCountsEachSwapOfAnImage(string sprite, string backgroundName, int count, string result)

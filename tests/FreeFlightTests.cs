@@ -136,15 +136,16 @@ public class FreeFlightTests
 
     [Theory]
     [InlineData(null, false, "₩3,300.00", true)]
-    [InlineData("harbor", true, "harbor", true)]
+    [InlineData("harbor", true, "", true)]
     [InlineData("all_products", false, "₩3,300.00", false)]
-    public void CityShowsOwnedOrItsPriceAndTheFullGameHidesTheBackgrounds(string owned, bool isOwned, string label, bool backgrounds)
+    public void CityShowsOwnedOrItsPriceAndTheFullGameHidesTheBackgrounds(string owned, bool isOwned, string price, bool backgrounds)
     {
         MenuButtonFreeFlightCities harbor = OpenMenu(owned).freeFlightCitiesDictionary[Id + "harbor"];
         Assert.Equal(isOwned, Owned(harbor));
         Assert.Equal(!isOwned, harbor.transform.Find("ImagePriceBackground").gameObject.activeSelf);
         Assert.Equal(isOwned, harbor.cityDefinition.owned);
-        Assert.Equal(label, Label(harbor));
+        Assert.Equal("harbor", Label(harbor));
+        Assert.Equal(price, harbor.transform.Find("ImagePriceBackground").GetComponentInChildren<Text>(true).text);
         Assert.Equal(backgrounds, harbor.transform.Find("ImagePriceBackground").GetComponent<Image>().enabled);
     }
 

@@ -49,6 +49,8 @@ public class MenuTests
         Assert.Equal("", OpenGroup);
         Assert.Empty(All<MenuButtonAirplane>());
         Assert.Equal(340, Group("general").myTransform.anchoredPosition.x);
+        Object.FindObjectOfType<MenuContainerAirplaneGroups>().SelectGroup("military");
+        Assert.Equal("", OpenGroup);
 
         Group("airliner").OnClick();
         Host.RunSeconds(1f);

@@ -191,17 +191,17 @@ namespace UnityEngine
             public AnisotropicFiltering anisotropicFiltering;
         }
 
-        // One settings set a level, plus one for a level past the names; the setters below change
-        // the current level's set, as the engine does.
-        static readonly Level[] levels = Enumerable.Range(0, names.Length + 1).Select(i => new Level
+        // One settings set a level; the setters below change the current level's set, as the
+        // engine does.
+        static readonly Level[] levels = Enumerable.Range(0, names.Length).Select(i => new Level
         {
-            shadowDistance = new float[] { 15, 20, 40, 70, 150, 150, 150 }[i],
-            antiAliasing = new[] { 0, 0, 0, 2, 4, 8, 8 }[i],
+            shadowDistance = new float[] { 15, 20, 40, 70, 150, 150 }[i],
+            antiAliasing = new[] { 0, 0, 0, 2, 4, 8 }[i],
             masterTextureLimit = i < 2 ? 1 : 0,
             anisotropicFiltering = i < 2 ? AnisotropicFiltering.Disable : i < 5 ? AnisotropicFiltering.Enable : AnisotropicFiltering.ForceEnable
         }).ToArray();
         static int level = names.Length - 1;
-        static Level Current => levels[level >= 0 && level < names.Length ? level : names.Length];
+        static Level Current => levels[level];
 
         public static float shadowDistance { get => Current.shadowDistance; set => Current.shadowDistance = value; }
         public static int masterTextureLimit { get => Current.masterTextureLimit; set => Current.masterTextureLimit = value; }
@@ -209,8 +209,7 @@ namespace UnityEngine
         public static AnisotropicFiltering anisotropicFiltering { get => Current.anisotropicFiltering; set => Current.anisotropicFiltering = value; }
 
         public static int GetQualityLevel() => level;
-        /// <summary>A level past the names is kept as it is: the host uses it for "never set".</summary>
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
     }
 
     public class Logger
