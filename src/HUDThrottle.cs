@@ -61,7 +61,7 @@ public class HUDThrottle : MonoBehaviour{
         tutorial++;
         PlayerPrefs.SetInt("Tutorial", tutorial);
         
-        newPhantom = (GameObject)Instantiate(phantomTuto, phantomTuto.transform.position, Quaternion.identity);
+        newPhantom = Instantiate(phantomTuto, phantomTuto.transform.position, Quaternion.identity);
         newPhantom.transform.SetParent(phantomTuto.transform, true);
         newPhantom.transform.localScale = new Vector3(1f, 1f, 1f);
         newPhantom.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0.7f);

@@ -81,7 +81,7 @@ public class MenuButtonAirplaneGroup : MonoBehaviour
     /// </summary>
     public void CreateAirplanesContainer()
     {
-        airplanesContainer = Instantiate(menuController.airplanesContainerTemplate) as GameObject;
+        airplanesContainer = Instantiate(menuController.airplanesContainerTemplate);
         RectTransform rect = airplanesContainer.GetComponent<RectTransform>();
         rect.SetParent(myTransform.parent);
         // Sibling index 0 draws the container behind the other children of the same parent.

@@ -149,7 +149,7 @@ public class MenuButtonCity : MonoBehaviour
             missionsContainer.AddComponent<MoveRightAndDestroy>();
         }
 
-        missionsContainer = Instantiate(menuController.missionsContainerTemplate) as GameObject;
+        missionsContainer = Instantiate(menuController.missionsContainerTemplate);
         RectTransform rect = missionsContainer.GetComponent<RectTransform>();
         rect.SetParent(myTransform.parent);
         rect.SetSiblingIndex(0);

@@ -122,7 +122,7 @@ public class MenuContainerAirplaneGroups : MonoBehaviour {
                 playerExistingSelection = a;
             }
 
-            GameObject airplaneGroup = (GameObject)GameObject.Instantiate(menuController.airplaneGroupButtonTemplate);
+            GameObject airplaneGroup = GameObject.Instantiate(menuController.airplaneGroupButtonTemplate);
             airplaneGroup.name = "AirplaneGroupButton_" + airplaneGroupsDefinitions[a].name;
             airplaneGroup.transform.SetParent(contentRectTransform);
 

@@ -81,7 +81,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
                 playerExistingSelection = i;
             }
 
-            GameObject airplane = (GameObject)GameObject.Instantiate(airplaneTemplate);
+            GameObject airplane = GameObject.Instantiate(airplaneTemplate);
             pAirplanes.Add(airplane.GetComponent<MenuButtonAirplane>());
             airplane.name = "Airplane_" + airplanes[i].name;
             airplane.transform.SetParent(contentRectTransform);

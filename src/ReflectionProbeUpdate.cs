@@ -33,7 +33,7 @@ public class ReflectionProbeUpdate : MonoBehaviour
         if (shouldUpdateCubemap)
             InvokeRepeating("UpdateCubemap", 15f, 15f);
 
-        if ((bool)FindObjectOfType<TGGameManager>())
+        if (FindObjectOfType<TGGameManager>())
         {
 
             terrainParts = FindObjectOfType<TGGameManager>().terrainParts;

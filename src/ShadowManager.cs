@@ -25,7 +25,7 @@ public class ShadowManager : MonoBehaviour {
 
 	public void Initialize() 
 	{
-		planeControl = (TGPlaneControl)FindObjectOfType<TGPlaneControl>();
+		planeControl = FindObjectOfType<TGPlaneControl>();
 
 		wheels = planeControl.GetComponent<TGWheelsManager>();
 		camera = transform.parent.GetComponentInChildren<Camera>();

@@ -80,7 +80,7 @@ public class TGAircraftCreator : MonoBehaviour {
 	void Start(){
 		Transform painelTransform = lstCockpitPanelVetor [0].transform.parent;
 		GameObject painelCanvasPrefab = (GameObject)Resources.Load ("AircraftCreator/CommonItens/PainelCanvas");
-		GameObject instance = (GameObject)Instantiate (painelCanvasPrefab);
+		GameObject instance = Instantiate (painelCanvasPrefab);
 		instance.transform.parent = painelTransform;
 		instance.transform.localPosition = Vector3.zero;
 		instance.transform.localEulerAngles = Vector3.zero;
@@ -175,7 +175,7 @@ public class TGAircraftCreator : MonoBehaviour {
 	public void createShadow(){
 		
 		GameObject shadowPrefab = (GameObject)Resources.Load("AircraftCreator/CommonItens/AircraftShadow");
-		GameObject instance  =(GameObject)Instantiate(shadowPrefab);
+		GameObject instance = Instantiate(shadowPrefab);
 		instance.transform.parent = gameObject.transform;
 		instance.transform.localEulerAngles = new Vector3(0,0,0);
 		instance.transform.localPosition = new Vector3(0,0,0);
@@ -219,7 +219,7 @@ public class TGAircraftCreator : MonoBehaviour {
 		// and the probe is left at scene root.
 		Transform parentProb = gameObject.transform.Find("Cog");
 		GameObject lighprobePrefab = (GameObject)Resources.Load("AircraftCreator/CommonItens/AircraftReflectionProbe");
-		GameObject instance = (GameObject)Instantiate(lighprobePrefab);
+		GameObject instance = Instantiate(lighprobePrefab);
 		instance.transform.parent = parentProb;
 		instance.transform.localEulerAngles = Vector3.zero;
 		instance.transform.localPosition = new Vector3(0,10,0);
@@ -370,12 +370,12 @@ public class TGAircraftCreator : MonoBehaviour {
 		
 		Material matWheel = (Material)Resources.Load("AircraftCreator/CommonItens/WheelMaterial");
 		for(int a = 0; a<lstRotatingWheelsVetor.Length;a++){
-			GameObject obj = (GameObject)lstRotatingWheelsVetor[a];
+			GameObject obj = lstRotatingWheelsVetor[a];
 			setMaterialTo(obj, matWheel);
 		}
 		Material glass = (Material)Resources.Load("AircraftCreator/CommonItens/Glass");
 		for(int a = 0; a<lstGlassVetor.Length;a++){
-			GameObject obj = (GameObject)lstGlassVetor[a];
+			GameObject obj = lstGlassVetor[a];
 			setMaterialTo(obj, glass);
 		}
 		// Chrome parts are optional, and this step is skipped when addToCromo was never called.
@@ -383,7 +383,7 @@ public class TGAircraftCreator : MonoBehaviour {
 		if(lstCromo != null){
 			Material cromo = (Material)Resources.Load("AircraftCreator/CommonItens/Cromo");
 			for(int a = 0; a<lstCromoVetor.Length;a++){
-				GameObject obj = (GameObject)lstCromoVetor[a];
+				GameObject obj = lstCromoVetor[a];
 				setMaterialTo(obj, cromo);
 			}
 		}
@@ -449,7 +449,7 @@ public class TGAircraftCreator : MonoBehaviour {
 			
 			
 			
-			GameObject other = (GameObject)Instantiate((GameObject)Resources.Load("AircraftCreator/CommonItens/"+lab));
+			GameObject other = Instantiate((GameObject)Resources.Load("AircraftCreator/CommonItens/"+lab));
 			
 			obj.transform.localEulerAngles = new Vector3(obj.transform.localEulerAngles.x, 0, obj.transform.localEulerAngles.z);
 			Transform originalParentTransform = obj.transform.parent;
@@ -545,7 +545,7 @@ public class TGAircraftCreator : MonoBehaviour {
 			GameObject instance = null;
 			TurbineManager turbineManager = null;
 			
-			instance = (GameObject)Instantiate(engineAircraft);
+			instance = Instantiate(engineAircraft);
 			turbineManager = instance.GetComponent<TurbineManager>();
 			turbineManager.axis = new Vector3(0 , 0, 1);
 			turbineManager.engineManager = GetComponent<TGEnginesManager>();
@@ -556,7 +556,7 @@ public class TGAircraftCreator : MonoBehaviour {
 			// to obj at scale 1 keeps it, and restoring obj's parent afterwards keeps the world
 			// pose.
 			instance.transform.localScale = new Vector3(radius, radius, radius);
-			instance.transform.parent = (Transform)obj.transform;
+			instance.transform.parent = obj.transform;
 			
 			instance.transform.localPosition = Vector3.zero;
 			instance.transform.localEulerAngles = Vector3.zero;
@@ -586,7 +586,7 @@ public class TGAircraftCreator : MonoBehaviour {
 	public void lights(){
 		
 		GameObject lightCanvasPrefab = (GameObject)Resources.Load("AircraftCreator/CommonItens/CanvasLight");
-		GameObject instance = (GameObject)Instantiate(lightCanvasPrefab);
+		GameObject instance = Instantiate(lightCanvasPrefab);
 		// One light canvas is shared by every light and is hung under the first light mesh. At
 		// least one light is required.
 		instance.transform.parent = lstLightsVetor[0].transform;
@@ -601,14 +601,14 @@ public class TGAircraftCreator : MonoBehaviour {
 			// project onto the floor.
 			GameObject obj = lstLightsVetor[a];
 			if(obj.name.ToLower().Trim().IndexOf(BuilderVARIABLES.LIGHT_GREEN.ToLower().Trim()) >= 0 ){
-				GameObject lightInstanceGreen = (GameObject)createLight(obj, BuilderVARIABLES.LIGHT_GREEN, dist, false, true, instance.transform);
+				GameObject lightInstanceGreen = createLight(obj, BuilderVARIABLES.LIGHT_GREEN, dist, false, true, instance.transform);
 				createLight(obj, BuilderVARIABLES.LIGHT_BLINK, dist, true, true, instance.transform);
 				Transform trailGreen = lightInstanceGreen.transform;
 				createTrail(trailGreen, "TRAIL_RIGHT", matWhite);
 
 			}
 			if(obj.name.ToLower().Trim().IndexOf(BuilderVARIABLES.LIGHT_RED.ToLower().Trim()) >= 0 ){
-				GameObject lightInstance = (GameObject)createLight(obj, BuilderVARIABLES.LIGHT_RED, dist, false, true, instance.transform);
+				GameObject lightInstance = createLight(obj, BuilderVARIABLES.LIGHT_RED, dist, false, true, instance.transform);
 				createLight(obj, BuilderVARIABLES.LIGHT_BLINK, dist, true, true, instance.transform);
 				Transform trail = lightInstance.transform;
 				createTrail(trail, "TRAIL_LEFT", matWhite);
@@ -635,11 +635,11 @@ public class TGAircraftCreator : MonoBehaviour {
 	/// pose. The canvas scale of 0.08 is applied afterwards.
 	/// </summary>
 	private GameObject createLight(GameObject objMesh, string name, float dist, bool isStrobe, bool projectOnFloor, Transform canvas){
-		GameObject instance = (GameObject)Instantiate(lightAircraft);
+		GameObject instance = Instantiate(lightAircraft);
 		instance.name = name;
 		// Strips square brackets from the new light's name.
 		removeChavesFromName(instance);
-		instance.transform.parent = (Transform)objMesh.transform;
+		instance.transform.parent = objMesh.transform;
 		setToSamePosition(instance, objMesh);
 		LightBlinking lightBlink = instance.GetComponentInChildren<LightBlinking>();
 		if(lightBlink == null)
@@ -689,10 +689,10 @@ public class TGAircraftCreator : MonoBehaviour {
 		flapManager.dingSound.clip = flapDingSound;
 		
 		GearManager gearManager = GetComponent<GearManager>();
-		gearManager.gearSound.clip = (AudioClip)Resources.Load("AircraftCreator/Sounds/B747_GearSound");; 
+		gearManager.gearSound.clip = (AudioClip)Resources.Load("AircraftCreator/Sounds/B747_GearSound");
 		
 		ReverseManager reverseManager = GetComponent<ReverseManager>();
-		reverseManager.reverseSound.clip = (AudioClip)Resources.Load("AircraftCreator/Sounds/B747_ReverseSound");; 
+		reverseManager.reverseSound.clip = (AudioClip)Resources.Load("AircraftCreator/Sounds/B747_ReverseSound");
 		
 
 	}

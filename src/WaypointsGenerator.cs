@@ -458,7 +458,7 @@ public class WaypointsGenerator : MonoBehaviour
 		// reuse them through UpdateRings.
 		for (int i = 0; i < numberOfVisibleRings && i < ringsPositions.Count; i++) {
 
-			GameObject ring = (GameObject)Instantiate (gameManager.ringPrefab, ringsPositions [i].position, ringsPositions [i].rotation);
+			GameObject ring = Instantiate (gameManager.ringPrefab, ringsPositions [i].position, ringsPositions [i].rotation);
 			rings [i] = ring.GetComponent<Ring> ();
 			rings [i].transform.parent = canvasWaypoint.transform;
 
@@ -627,7 +627,7 @@ public class WaypointsGenerator : MonoBehaviour
 		}
 		for (int i = 0; i < numberOfVisibleRings && i < ringsPositions.Count; i++) {
 
-			GameObject ring = (GameObject)Instantiate (gameManager.ringPrefab, ringsPositions [i].position, ringsPositions [i].rotation);
+			GameObject ring = Instantiate (gameManager.ringPrefab, ringsPositions [i].position, ringsPositions [i].rotation);
 			rings [i] = ring.GetComponent<Ring> ();
 			rings [i].transform.parent = canvasWaypoint.transform;
 
