@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using VelocityVector2 = UnityEngine.Vector2;
 using System.Linq;
 
 /// <summary>
@@ -409,17 +408,17 @@ public class WaypointsGenerator : MonoBehaviour
 		agent.SetState (start);
 		agent.SetGoal (goal);
 
-		VelocityVector2 lastVector = new VelocityVector2 ((float)start.pos.first, (float)start.pos.second);
+		Vector2 lastVector = new Vector2 ((float)start.pos.first, (float)start.pos.second);
 
 		// Samples the steering agent and keeps a point only once it has moved more than
 		// ringsDistance, so spacing is at least 600 m.
 		while (agent.Update (0.05f)) {
 			AgentState state = agent.GetState ();
-			if (VelocityVector2.Distance (lastVector, new VelocityVector2 ((float)state.pos.first, (float)state.pos.second)) > ringsDistance) {
+			if (Vector2.Distance (lastVector, new Vector2 ((float)state.pos.first, (float)state.pos.second)) > ringsDistance) {
 				ringsPositions.Add (new RingPosition () {
 					position = new Vector3 ((float)state.pos.first, currentCruiseHeight, (float)state.pos.second)
 				});
-				lastVector = new VelocityVector2 ((float)state.pos.first, (float)state.pos.second);
+				lastVector = new Vector2 ((float)state.pos.first, (float)state.pos.second);
 			}
 		}
 
@@ -575,15 +574,15 @@ public class WaypointsGenerator : MonoBehaviour
 			goal.theta = (360 - destinationPosition.rotation.eulerAngles.y + 90) * Mathf.Deg2Rad;
 			agent.SetState (start);
 			agent.SetGoal (goal);
-			VelocityVector2 lastVector = new VelocityVector2 ((float)start.pos.first, (float)start.pos.second);
+			Vector2 lastVector = new Vector2 ((float)start.pos.first, (float)start.pos.second);
 
 			while (agent.Update (0.05f)) {
 				AgentState state = agent.GetState ();
-				if (VelocityVector2.Distance (lastVector, new VelocityVector2 ((float)state.pos.first, (float)state.pos.second)) > ringsDistance) {
+				if (Vector2.Distance (lastVector, new Vector2 ((float)state.pos.first, (float)state.pos.second)) > ringsDistance) {
 					ringsPositions.Add (new RingPosition () {
 						position = new Vector3 ((float)state.pos.first, currentCruiseHeight, (float)state.pos.second)
 					});
-					lastVector = new VelocityVector2 ((float)state.pos.first, (float)state.pos.second);
+					lastVector = new Vector2 ((float)state.pos.first, (float)state.pos.second);
 				}
 			}
 		}
