@@ -42,9 +42,9 @@ public class WaypointsGenerator : MonoBehaviour
 
 	void updateTargetMission ()
 	{
-		TerrainScript pBehaviour = FindObjectOfType<TerrainScript> ();
-		if (pBehaviour != null) {
-			terrainTransform = pBehaviour.gameObject.GetComponent<Transform> ();
+		TerrainScript terrainScript = FindObjectOfType<TerrainScript> ();
+		if (terrainScript != null) {
+			terrainTransform = terrainScript.gameObject.GetComponent<Transform> ();
 		}
 		if (terrainTransform != null && ringsPositions != null && target == null) {
 			targetMissionPrefab = (GameObject)Resources.Load ("AircraftCreator/TargetMission/TargetMission");
@@ -222,11 +222,11 @@ public class WaypointsGenerator : MonoBehaviour
 		float origin_y = (originCity.top + originCity.bottom) / 2;
 		float origin_x = (originCity.left + originCity.right) / 2;
 
-		float desination_y = (destinationCity.top + destinationCity.bottom) / 2;
+		float destination_y = (destinationCity.top + destinationCity.bottom) / 2;
 		float destination_x = (destinationCity.left + destinationCity.right) / 2;
 
 
-		float angle = Mathf.Atan2 (origin_y - desination_y, origin_x - destination_x) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan2 (origin_y - destination_y, origin_x - destination_x) * Mathf.Rad2Deg;
 		gameManager.endRunwayStartThreshold = GameObject.Find ("Runway_" + TGGameManager.currentMission.destRunway.Replace (" ", "_") + "_FDMK");
 		if (gameManager.endRunwayStartThreshold == null)
 			gameManager.endRunwayStartThreshold = GameObject.Find ("Runway_" + TGGameManager.currentMission.destRunway.Replace (" ", "_") + "_Threshold");
@@ -290,8 +290,8 @@ public class WaypointsGenerator : MonoBehaviour
 		ClearRings ();
 		// The path ends with a landing when origin and destination are the same city or when the
 		// loaded terrain already belongs to the destination.
-		bool finalAriportComponent = gameManager.terrain.name.ToLower ().Trim ().Contains (gameManager.destinationCity.ToLower ().Trim ());
-		if (gameManager.destinationCity == gameManager.originCity || finalAriportComponent) {
+		bool isDestinationTerrain = gameManager.terrain.name.ToLower ().Trim ().Contains (gameManager.destinationCity.ToLower ().Trim ());
+		if (gameManager.destinationCity == gameManager.originCity || isDestinationTerrain) {
 			GenerateLandingPath (false);
 			gameManager.CreateDestinationCollider (true);
 		} else {
@@ -370,13 +370,13 @@ public class WaypointsGenerator : MonoBehaviour
 		float origin_y = (originCity.top + originCity.bottom) / 2;
 		float origin_x = (originCity.left + originCity.right) / 2;
 
-		float desination_y = (destinationCity.top + destinationCity.bottom) / 2;
+		float destination_y = (destinationCity.top + destinationCity.bottom) / 2;
 		float destination_x = (destinationCity.left + destinationCity.right) / 2;
 
 
 		// The screen y axis is mixed with world z, hence the negated angle when it is used in
 		// GetCityTravelPosition.
-		float angle = Mathf.Atan2 (desination_y - origin_y, destination_x - origin_x) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan2 (destination_y - origin_y, destination_x - origin_x) * Mathf.Rad2Deg;
 
 
 		if (ringsPositions.Count == 0) {
