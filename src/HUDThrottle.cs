@@ -117,10 +117,10 @@ public class HUDThrottle : MonoBehaviour{
                 
                 // Only 1, 2 or 4 turbines get lever bars. Any other count gets none, and the slider
                 // still drives the throttle.
-                int nTruste = turbines.Length;
+                int turbineCount = turbines.Length;
                 leversFirstPosition = new Vector3[0];
 
-                if (nTruste == 4) {
+                if (turbineCount == 4) {
                     barLever1[0].enabled = false;
                     barLever2[0].enabled = false;
                     barLever2[1].enabled = false;
@@ -131,7 +131,7 @@ public class HUDThrottle : MonoBehaviour{
                     throttleBkg.sprite = throttle4;
                     lever.sprite = lever4;
                 }
-                if (nTruste == 2) {
+                if (turbineCount == 2) {
                     barLever1[0].enabled = false;
                     barLever4[0].enabled = false;
                     barLever4[1].enabled = false;
@@ -144,7 +144,7 @@ public class HUDThrottle : MonoBehaviour{
                     throttleBkg.sprite = throttle2;
                     lever.sprite = lever2;
                 }
-                if (nTruste == 1) {
+                if (turbineCount == 1) {
                     barLever2[0].enabled = false;
                     barLever2[1].enabled = false;
                     barLever4[0].enabled = false;

@@ -131,9 +131,9 @@ public class LightBlinking : MonoBehaviour
 		
 		isBigFlare = size > 15f;
 		
-		float val = 2f;
+		float bigFlareScale = 2f;
 		
-		transform.localScale = new Vector3(isBigFlare ? val : 1, isBigFlare ? val : 1, isBigFlare ? val : 1);
+		transform.localScale = new Vector3(isBigFlare ? bigFlareScale : 1, isBigFlare ? bigFlareScale : 1, isBigFlare ? bigFlareScale : 1);
 
 
 	}
@@ -257,10 +257,10 @@ public class LightBlinking : MonoBehaviour
 
 	}
 
-  int ctd;
+  int turnOffCount;
   void turnOff()
 	{
-    ctd++;
+    turnOffCount++;
 
     quadLightMesh.enabled = false;
     if (floorLightMesh != null)
@@ -272,9 +272,9 @@ public class LightBlinking : MonoBehaviour
 			case LightBlinkingType.Blinking:
         
         CancelInvoke("turnOn");
-        // ctd counts every turnOff. For strobes, odd counts use the short gap, giving on 0.1, off
-        // 0.1, on 0.1, off 1.2. Other lights always wait timeOff.
-        Invoke("turnOn", ctd % (isStrobe ? 2 : 1) == 0 ? timeOff : timeOn);
+        // turnOffCount counts every turnOff. For strobes, odd counts use the short gap, giving on
+        // 0.1, off 0.1, on 0.1, off 1.2. Other lights always wait timeOff.
+        Invoke("turnOn", turnOffCount % (isStrobe ? 2 : 1) == 0 ? timeOff : timeOn);
 				break;
 			case LightBlinkingType.AlwaysOn:
 				// A steady light that is switched off comes straight back on.

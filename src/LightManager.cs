@@ -83,9 +83,9 @@ public class LightManager : MonoBehaviour
 		
 			isBigFlare = size > 15f;
 		
-			float val = 2f;
+			float bigFlareScale = 2f;
 		
-			transform.localScale = new Vector3(isBigFlare ? val : 1, isBigFlare ? val : 1, isBigFlare ? val : 1);
+			transform.localScale = new Vector3(isBigFlare ? bigFlareScale : 1, isBigFlare ? bigFlareScale : 1, isBigFlare ? bigFlareScale : 1);
 
 
 	}

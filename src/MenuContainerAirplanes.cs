@@ -50,7 +50,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
 
         List<MenuButtonAirplane> pAirplanes = new List<MenuButtonAirplane>();
 
-        float lastItemWidthHalf = 0;
+        float lastItemWidth = 0;
 
         // Stays 0 when neither the promotion nor the saved name matches an aircraft, so the first
         // one is selected.
@@ -93,9 +93,8 @@ public class MenuContainerAirplanes : MonoBehaviour {
 
             xPosition += leftOffsetPixels + (int) Mathf.Ceil(rectTransform.sizeDelta.x);
 
-            // Despite its name, this holds the full width of the last button, and the layout below
-            // relies on every button being that width.
-            lastItemWidthHalf = rectTransform.sizeDelta.x;
+            // The layout below relies on every button being this width.
+            lastItemWidth = rectTransform.sizeDelta.x;
 
             pAirplanes[pAirplanes.Count - 1].Initialize(this, pAirplanes.Count - 1, airplanes[i]);
         }
@@ -103,10 +102,10 @@ public class MenuContainerAirplanes : MonoBehaviour {
 
         if (menuController.hasMultipleAirplaneGroups)
         {
-            var widthOfAirplanesAndMargins = lastItemWidthHalf + (2 * leftOffsetPixels);
+            var widthOfAirplanesAndMargins = lastItemWidth + (2 * leftOffsetPixels);
             // Space left after n buttons and n-1 margins. For example, a 1920 reference width with
             // 4 buttons of 300 px and 20 px margins gives 1920 - (1200 + 60) = 660.
-            var widthToBreakPoint = this.menuController.referenceResolution.x - ((lastItemWidthHalf * airplanes.Count) + (leftOffsetPixels * (airplanes.Count - 1)));
+            var widthToBreakPoint = this.menuController.referenceResolution.x - ((lastItemWidth * airplanes.Count) + (leftOffsetPixels * (airplanes.Count - 1)));
             // Continuing the example with a 340 px first slot, (660 - 340) / 2 = 160, so the row
             // is shifted 160 px left to centre it.
             var totalWidthSpacesToAdd = (widthToBreakPoint - widthOfAirplanesAndMargins) / 2f;
@@ -128,7 +127,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
         {
             // The extra button width and margin leave room for the group button, which shares the
             // row when there are several groups.
-            xPosition += (int) Mathf.Ceil(lastItemWidthHalf) + leftOffsetPixels - menuController.canvasX;
+            xPosition += (int) Mathf.Ceil(lastItemWidth) + leftOffsetPixels - menuController.canvasX;
         }
         else
         {
@@ -141,7 +140,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
         SelectAirplane(airplanes[playerExistingSelection]);
 
         //MOVE SCROLL TO LAST SELECTED AIRPLANE:
-        float xScrollTo = (playerExistingSelection - 1.5f) * lastItemWidthHalf + (playerExistingSelection - 1.5f) * leftOffsetPixels;
+        float xScrollTo = (playerExistingSelection - 1.5f) * lastItemWidth + (playerExistingSelection - 1.5f) * leftOffsetPixels;
         
         if (xScrollTo > 0)
         {

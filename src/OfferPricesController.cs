@@ -283,13 +283,13 @@ public class OfferPricesController : MonoBehaviour
         // dot groups thousands.
         if (valor.Length > 3)
         {
-            char separao = valor[valor.Length - 3];
-            if (separao == '.')
+            char separador = valor[valor.Length - 3];
+            if (separador == '.')
             {
                 separadorDeDecimal = ".";
                 separadorDeMilhar = ",";
             }
-            if (separao == ',')
+            if (separador == ',')
             {
                 separadorDeDecimal = ",";
                 separadorDeMilhar = ".";

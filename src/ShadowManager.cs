@@ -61,9 +61,9 @@ public class ShadowManager : MonoBehaviour {
     ctdRaycast++;
     // Raycasts on every 50th frame in the air and every 2nd on the ground. wheels needs at least
     // two entries.
-    int rc_ctd = 50;
-     if(planeControl.grounded) rc_ctd = 2;
-		if(ctdRaycast % rc_ctd == 0 )
+    int raycastInterval = 50;
+     if(planeControl.grounded) raycastInterval = 2;
+		if(ctdRaycast % raycastInterval == 0 )
     {
 			Vector3 fwd = wheels.wheels[1].transform.TransformDirection(Vector3.down);
 			if (Physics.Raycast(wheels.wheels[1].transform.position, fwd, out hit, alturaMaximaSombra, collisionLayers))

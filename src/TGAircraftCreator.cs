@@ -101,7 +101,7 @@ public class TGAircraftCreator : MonoBehaviour {
 		sounds();
 		lights();
 		cockpit();
-		whellPilotGlassMaterials();
+		wheelPilotGlassMaterials();
 		setLightProbeAndManager();
 		createShadow();
 		
@@ -217,10 +217,10 @@ public class TGAircraftCreator : MonoBehaviour {
 	public void setLightProbeAndManager(){
 		// The probe sits 10 units above "Cog". If no child of that name exists, Find returns null
 		// and the probe is left at scene root.
-		Transform parentProb = gameObject.transform.Find("Cog");
-		GameObject lighprobePrefab = (GameObject)Resources.Load("AircraftCreator/CommonItens/AircraftReflectionProbe");
-		GameObject instance = Instantiate(lighprobePrefab);
-		instance.transform.parent = parentProb;
+		Transform parentProbe = gameObject.transform.Find("Cog");
+		GameObject reflectionProbePrefab = (GameObject)Resources.Load("AircraftCreator/CommonItens/AircraftReflectionProbe");
+		GameObject instance = Instantiate(reflectionProbePrefab);
+		instance.transform.parent = parentProbe;
 		instance.transform.localEulerAngles = Vector3.zero;
 		instance.transform.localPosition = new Vector3(0,10,0);
 		TGLightManager tgLight = gameObject.AddComponent<TGLightManager>();
@@ -329,7 +329,7 @@ public class TGAircraftCreator : MonoBehaviour {
 		}
 	}
 	
-	private void whellPilotGlassMaterials(){
+	private void wheelPilotGlassMaterials(){
 		// The object is activated first because GetComponentsInChildren skips inactive objects by
 		// default.
 		cabineLow.SetActive(true);
