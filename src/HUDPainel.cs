@@ -30,7 +30,7 @@ public class HUDPainel: MonoBehaviour{
         initMyRect();
 
         desloc = myRect.anchoredPosition;
-        desloc.x = -(1979);
+        desloc.x = -1979;
         myRect.anchoredPosition = desloc;
     }
 
@@ -70,7 +70,7 @@ public class HUDPainel: MonoBehaviour{
         iAmHiding = false;
     }
     public void toBack() {
-        nextPosition = new Vector3(-(1979), 0, 0);
+        nextPosition = new Vector3(-1979, 0, 0);
         if (hudScript == null)
             hudScript = GetComponent<HUDScript>();
         hudScript.enabled = false;

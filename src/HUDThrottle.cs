@@ -259,7 +259,7 @@ public class HUDThrottle : MonoBehaviour{
     
     public void changing(int status) {
         // status == 0 ? Neutral : status > 0 ? Added Engine Power : Removed Engin Power
-        bool added = status >= 0 ? true : false;
+        bool added = status >= 0;
 
         // Pulling power back while in reverse snaps the lever to 0 and leaves reverse.
         if (!added && slider.value < 0) {

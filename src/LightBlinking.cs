@@ -236,7 +236,7 @@ public class LightBlinking : MonoBehaviour
 	{
     quadLightMesh.enabled = true;
     if(floorLightMesh != null)
-      floorLightMesh.enabled = updateLightOnFloor ? true : false;
+      floorLightMesh.enabled = updateLightOnFloor;
 
     myRender.enabled = true;
 

@@ -216,14 +216,12 @@ public class MenuContainerAirplanes : MonoBehaviour {
             cities.cityButtonObjects[cities.selectedCity].CreateMissionsContainer(xmlTextAsset);
         }
 
-       TGPlaneControl tgPlaneControl = FindObjectOfType<TGPlaneControl>();
        StartCoroutine(CreateAirplane(airplane.name.Trim()));
     }
 
     private String getConfigurationValue(TextAsset txt, string key) 
     {
-        string s = txt.text;
-        var lines = s.Split('\n');
+        var lines = txt.text.Split('\n');
 
         for (int i = 0; i < lines.Length; i++)
         {
@@ -232,9 +230,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
             {
                 // Returns the text after the first ':' on the first line containing the key. A
                 // matching line without ':' throws.
-                string[] sTemp = line.Split(':');
-                string temp = sTemp[1];
-                return temp.Trim();
+                return line.Split(':')[1].Trim();
             }
         }
         // Keys containing "ExtraTexture" may be absent without logging.

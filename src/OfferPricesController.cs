@@ -308,14 +308,9 @@ public class OfferPricesController : MonoBehaviour
     /// </summary>
     string checkPorcent(decimal priceNumber, decimal countTotal)
     {
-        decimal percentFullgame = 0;
-        string PercentText = "";
+        decimal percent = 100 - priceNumber * 100 / countTotal;
 
-        percentFullgame = priceNumber * 100 / countTotal;
-        percentFullgame = 100 - percentFullgame;
-
-        PercentText = (percentFullgame.RoundOff()).ToString() + "%";
-        return PercentText;
+        return percent.RoundOff().ToString() + "%";
 
     }
 
@@ -328,7 +323,7 @@ public static class ExtensionMethods
     public static decimal RoundOff(this decimal i)
     {
         // Math.Round on decimal rounds halves to even, so 12.5 becomes 12.
-        return Math.Round(i / 1) * 1;
+        return Math.Round(i);
     }
 
 }

@@ -46,8 +46,6 @@ public class PauseScript : MonoBehaviour
 		aircraft = FindObjectOfType<AircraftInfo>();
 
         tgGameManager = FindObjectOfType<TGGameManager>();
-
-        tgGameManager = FindObjectOfType<TGGameManager>();
         terrainScript = FindObjectOfType<TerrainScript>();
         // Minimap units per map pixel: the city height in meters over the 6250 px map size.
         terrainSize = Mathf.Abs(TGGameManager.currentCityDefinition.topMeters - TGGameManager.currentCityDefinition.bottomMeters);

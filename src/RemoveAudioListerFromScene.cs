@@ -23,10 +23,10 @@ public class RemoveAudioListerFromScene : MonoBehaviour
             if (alreadyRemoved)
                 return;
 
-            AudioListener s = FindObjectOfType<AudioListener>();
-            if (s != null)
+            AudioListener listener = FindObjectOfType<AudioListener>();
+            if (listener != null)
             {
-                s.enabled = false;
+                listener.enabled = false;
                 alreadyRemoved = true;
             }
         }

@@ -542,11 +542,8 @@ public class TGAircraftCreator : MonoBehaviour {
 			float radius = cc.radius + 0.1f;
 			DestroyImmediate(cc);
 			
-			GameObject instance = null;
-			TurbineManager turbineManager = null;
-			
-			instance = Instantiate(engineAircraft);
-			turbineManager = instance.GetComponent<TurbineManager>();
+			GameObject instance = Instantiate(engineAircraft);
+			TurbineManager turbineManager = instance.GetComponent<TurbineManager>();
 			turbineManager.axis = new Vector3(0 , 0, 1);
 			turbineManager.engineManager = GetComponent<TGEnginesManager>();
 			
@@ -603,15 +600,13 @@ public class TGAircraftCreator : MonoBehaviour {
 			if(obj.name.ToLower().Trim().IndexOf(BuilderVARIABLES.LIGHT_GREEN.ToLower().Trim()) >= 0 ){
 				GameObject lightInstanceGreen = createLight(obj, BuilderVARIABLES.LIGHT_GREEN, dist, false, true, instance.transform);
 				createLight(obj, BuilderVARIABLES.LIGHT_BLINK, dist, true, true, instance.transform);
-				Transform trailGreen = lightInstanceGreen.transform;
-				createTrail(trailGreen, "TRAIL_RIGHT", matWhite);
+				createTrail(lightInstanceGreen.transform, "TRAIL_RIGHT", matWhite);
 
 			}
 			if(obj.name.ToLower().Trim().IndexOf(BuilderVARIABLES.LIGHT_RED.ToLower().Trim()) >= 0 ){
 				GameObject lightInstance = createLight(obj, BuilderVARIABLES.LIGHT_RED, dist, false, true, instance.transform);
 				createLight(obj, BuilderVARIABLES.LIGHT_BLINK, dist, true, true, instance.transform);
-				Transform trail = lightInstance.transform;
-				createTrail(trail, "TRAIL_LEFT", matWhite);
+				createTrail(lightInstance.transform, "TRAIL_LEFT", matWhite);
 			}
 			if(obj.name.ToLower().Trim().IndexOf(BuilderVARIABLES.LIGHT_FAROL.ToLower().Trim()) >= 0 ){
 				createLight(obj, BuilderVARIABLES.LIGHT_FAROL, dist, false, false, instance.transform);
