@@ -50,8 +50,8 @@ public class MenuButtonMission : MonoBehaviour
         if (!FindObjectOfType<MenuController>().airportsDefinitions.ContainsKey(mission.name.Split('_')[2].ToLower() + "_airports"))
         {
             List<DefinitionAirport> airports = new List<DefinitionAirport>();
-            TextAsset firsignment = Resources.Load<TextAsset>("Menu/Data/Cities/" + mission.name.Split('_')[2].ToLower() + "_airports");
-            ObjectDefinition.LoadXmlIntoList<DefinitionAirport>(firsignment.text, airports);
+            TextAsset airportsXml = Resources.Load<TextAsset>("Menu/Data/Cities/" + mission.name.Split('_')[2].ToLower() + "_airports");
+            ObjectDefinition.LoadXmlIntoList<DefinitionAirport>(airportsXml.text, airports);
 
             FindObjectOfType<MenuController>().airportsDefinitions.Add(mission.name.Split('_')[2].ToLower() + "_airports", airports);
         }
@@ -69,8 +69,8 @@ public class MenuButtonMission : MonoBehaviour
         {
             if (i > 0)
             {
-                string attemp = airportName + " " + split[i];
-                if (attemp.Length >= 11 && foundFirstLine)
+                string attempt = airportName + " " + split[i];
+                if (attempt.Length >= 11 && foundFirstLine)
                 {
                     foundFirstLine = false;
                     airportName += System.Environment.NewLine + split[i];
@@ -83,8 +83,8 @@ public class MenuButtonMission : MonoBehaviour
             }
             else
             {
-                string attemp = split[i] + " ";
-                if (attemp.Length >= 11 && foundFirstLine)
+                string attempt = split[i] + " ";
+                if (attempt.Length >= 11 && foundFirstLine)
                 {
                     foundFirstLine = false;
                     airportName = split[i] + System.Environment.NewLine;

@@ -48,7 +48,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
 
         contentRectTransform = GetComponent<ScrollRect>().content;
 
-        List<MenuButtonAirplane> pAirplanes = new List<MenuButtonAirplane>();
+        List<MenuButtonAirplane> airplaneButtonList = new List<MenuButtonAirplane>();
 
         float lastItemWidth = 0;
 
@@ -82,7 +82,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
             }
 
             GameObject airplane = GameObject.Instantiate(airplaneTemplate);
-            pAirplanes.Add(airplane.GetComponent<MenuButtonAirplane>());
+            airplaneButtonList.Add(airplane.GetComponent<MenuButtonAirplane>());
             airplane.name = "Airplane_" + airplanes[i].name;
             airplane.transform.SetParent(contentRectTransform);
 
@@ -96,7 +96,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
             // The layout below relies on every button being this width.
             lastItemWidth = rectTransform.sizeDelta.x;
 
-            pAirplanes[pAirplanes.Count - 1].Initialize(this, pAirplanes.Count - 1, airplanes[i]);
+            airplaneButtonList[airplaneButtonList.Count - 1].Initialize(this, airplaneButtonList.Count - 1, airplanes[i]);
         }
 
 
@@ -135,7 +135,7 @@ public class MenuContainerAirplanes : MonoBehaviour {
         }
         contentRectTransform.offsetMax = new Vector2(xPosition, 0);
 
-        airplaneButtons = pAirplanes.ToArray();
+        airplaneButtons = airplaneButtonList.ToArray();
 
         SelectAirplane(airplanes[playerExistingSelection]);
 
